@@ -1,0 +1,102 @@
+// Stand-in of the Unity engine's 2D physics: Rigidbody2D, the colliders, trigger enter and exit found by overlap
+// on each fixed step, and Physics2D's overlap queries with a layer mask.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+
+    public class Rigidbody2D : Component
+    {
+        public bool simulated { get; set; } = true;
+        public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Kinematic;
+        public float gravityScale { get; set; }
+        public Vector2 velocity { get; set; }
+        public Vector2 position { get { return transform.position; } set { MovePosition(value); } }
+        public float rotation { get { return transform.rotation.eulerAngles.z; } set { MoveRotation(value); } }
+        public void MovePosition(Vector2 p) { transform.position = new Vector3(p.x, p.y, transform.position.z); }
+        public void MoveRotation(float angle) { transform.rotation = Quaternion.Euler(0, 0, angle); }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public Vector2 offset { get; set; }
+        internal Vector2 Center { get { return (Vector2)transform.position + offset; } }
+        internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
+        public Bounds bounds { get { var h = HalfSize; return new Bounds(Center, new Vector3(h.x * 2, h.y * 2, 0)); } }
+        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
+        internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
+
+        internal bool Overlaps(Vector2 point, float radius)
+        {
+            if (this is CircleCollider2D c) return (Center - point).sqrMagnitude <= (c.Radius + radius) * (c.Radius + radius);
+            var closest = (Vector2)bounds.ClosestPoint(point);
+            return (closest - point).sqrMagnitude <= radius * radius;
+        }
+
+        internal bool Overlaps(Collider2D o)
+        {
+            if (o is CircleCollider2D c) return Overlaps(o.Center, c.Radius);
+            if (this is CircleCollider2D) return o.Overlaps(this);
+            return bounds.Intersects(o.bounds);
+        }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+        internal float Radius { get { return radius * Mathf.Max(Mathf.Abs(transform.localScale.x), Mathf.Abs(transform.localScale.y)); } }
+        internal override Vector2 HalfSize { get { return new Vector2(Radius, Radius); } }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+        internal override Vector2 HalfSize { get { return new Vector2(size.x * Mathf.Abs(transform.localScale.x), size.y * Mathf.Abs(transform.localScale.y)) / 2; } }
+    }
+
+    public static class Physics2D
+    {
+        static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
+        static bool Simulated(Collider2D c) { var rb = c.attachedRigidbody; return rb == null || rb.simulated; }
+
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = -1)
+        {
+            return OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
+        }
+
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1)
+        {
+            return Runtime.colliders.Where(c => c.Live && (layerMask & (1 << c.gameObject.layer)) != 0 && Simulated(c) && c.Overlaps(point, radius)).ToArray();
+        }
+
+        /// <summary>Sends OnTriggerEnter2D and OnTriggerExit2D for pairs with a trigger and a simulated rigidbody.</summary>
+        internal static void Step()
+        {
+            var live = Runtime.colliders.Where(c => c.Live && Simulated(c)).ToList();
+            var body = live.ToDictionary(c => c, c => c.attachedRigidbody);
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            foreach (var a in live.Where(c => c.isTrigger))
+                foreach (var b in live)
+                {
+                    if (a == b || (b.isTrigger && b.GetInstanceID() < a.GetInstanceID())) continue;
+                    var ra = body[a]; var rb = body[b];
+                    if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
+                    if (a.Overlaps(b)) now.Add((a, b));
+                }
+            foreach (var p in now.Where(p => !touching.Contains(p)).ToList()) Notify(p, "OnTriggerEnter2D");
+            foreach (var p in touching.Where(p => !now.Contains(p)).ToList()) Notify(p, "OnTriggerExit2D");
+            touching = now;
+        }
+
+        static void Notify((Collider2D a, Collider2D b) p, string message)
+        {
+            foreach (var m in p.a.gameObject.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Runtime.Send(m, message, p.b);
+            foreach (var m in p.b.gameObject.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Runtime.Send(m, message, p.a);
+        }
+    }
+}

@@ -55,7 +55,7 @@ public class Ship : MonoBehaviour
 
     public void Sleep(bool sleep)
     {
-        // Sleep(true) turns simulation off, and the property is written only when it changes.
-        if (rigidbody.simulated != sleep) rigidbody.simulated = !sleep;
+        // Sleep(true) turns simulation off and Sleep(false) back on; it is written only on a change.
+        if (rigidbody.simulated == sleep) rigidbody.simulated = !sleep;
     }
 }

@@ -42,7 +42,7 @@ public class UICanvas : MonoBehaviour
     public virtual void Render()
     {
         isSelected = true;
-        gameObject.SetActive(false);
+        gameObject.SetActive(true);
     }
 
     public virtual void Hide()
@@ -51,7 +51,7 @@ public class UICanvas : MonoBehaviour
         {
             animSpeed = defaultAnimSpeed;
             isSelected = false;
-            gameObject.SetActive(true);
+            gameObject.SetActive(false);
         }
     }
 }

@@ -90,6 +90,7 @@ public class UICanvasController : MonoBehaviour
 		currentCanvasType = type;
 
 		screenObject.SetActive(true);
+		if (OnCanvasChanged != null) OnCanvasChanged(currentCanvasType, previousCanvasType);
 
 		// Compared by name, so two different objects with the same name are both left active.
 		if (opened != null && screenObject.name != opened.gameObject.name)

@@ -107,7 +107,7 @@ public class UIScreenController : MonoBehaviour
     public void OpenLoading(string message, float time, Action<bool> onComplete)
     {
         ChangeScreen(UIScreenType.Loading, loadingScreen);
-        LoadingScreen.instance.OpenLoading(message, time, onComplete);
+        LoadingCanvas.instance.OpenLoading(message, time, onComplete);
     }
 
     public void OpenCongrats()

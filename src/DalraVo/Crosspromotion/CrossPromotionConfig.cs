@@ -7,5 +7,6 @@ namespace DalraVo.Crosspromotion
         public int BUILD;
         public string API_KEY = string.Empty;
         public string API_SECRET = string.Empty;
+        public string ROOT_URL = "https://cross.promo-api.example";
     }
 }

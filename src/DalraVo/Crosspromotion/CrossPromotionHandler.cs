@@ -20,10 +20,10 @@ namespace DalraVo.Crosspromotion
         private static Dictionary<string, string> headers = new Dictionary<string, string>();
         private static int requestTimeout = 5;
 
-        private const string ROOT_URL = "https://cross.promo-api.example";
-        private const string API_URL = ROOT_URL + "/api/v1";
-        private const string REQUEST_URL = API_URL + "/ad?api_key=";
-        private const string ACTION_URL = API_URL + "/action?api_key=";
+        private string ROOT_URL { get { return config.ROOT_URL; } }
+        private string API_URL { get { return ROOT_URL + "/api/v1"; } }
+        private string REQUEST_URL { get { return API_URL + "/ad?api_key="; } }
+        private string ACTION_URL { get { return API_URL + "/action?api_key="; } }
 
         private string API_KEY = string.Empty;
         private string API_SECRET = string.Empty;
@@ -149,6 +149,7 @@ namespace DalraVo.Crosspromotion
             {
                 advertisingId = string.Empty;
             }
+            if (CrossTest.instance != null) CrossTest.instance.SetAdvertisementId(advertisingId);
 
             commonMeta.advertising_id = advertisingId;
         }
@@ -204,6 +205,7 @@ namespace DalraVo.Crosspromotion
                         );
 
             string data = JsonUtility.ToJson(requestAction, true);
+            if (CrossTest.instance != null) CrossTest.instance.AddRequest(data);
             string dataString = "{\"data\":\"" + DalraVoSecurity.EncryptStringAES(data, API_SECRET) + "\"}";
             byte[] dataBytes = Encoding.UTF8.GetBytes(dataString);
 
@@ -215,6 +217,7 @@ namespace DalraVo.Crosspromotion
             request.timeout = timeOut;
 
             yield return request.Send();
+            if (CrossTest.instance != null) CrossTest.instance.AddResponse(request.responseCode.ToString(), request.downloadHandler.text);
 
             if (request.responseCode == 200)
             {
@@ -233,6 +236,7 @@ namespace DalraVo.Crosspromotion
                 catch (Exception e)
                 {
                     Debug.Log(string.Format("cross - response parse error : {0}", e.Message));
+                    if (CrossTest.instance != null) CrossTest.instance.AddResponseParseError(request.responseCode.ToString(), e.Message);
                 }
 
                 if (response != null)

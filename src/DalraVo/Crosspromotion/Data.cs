@@ -1,0 +1,10 @@
+using System;
+
+namespace DalraVo.Crosspromotion
+{
+    [Serializable]
+    internal class Data
+    {
+        public string data;
+    }
+}

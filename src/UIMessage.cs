@@ -1,0 +1,9 @@
+using System;
+using TMPro;
+
+[Serializable]
+public class UIMessage
+{
+    public TextMeshProUGUI title;
+    public TextMeshProUGUI description;
+}

@@ -94,6 +94,7 @@ public class Host
     static void Stick(Vector2 axes)
     {
         var pad = Pad();
+        if (pad == null) { Console.WriteLine("no active pad"); return; }
         var field = pad.GetComponentInParent<AnalogField>();
         var start = new PointerEventData(null) { position = pad.origin };
         if (!pad.analogData.isActive)
@@ -103,7 +104,7 @@ public class Host
         pad.OnDrag(new PointerEventData(null) { position = pad.origin + axes * pad.radius });
     }
 
-    static void Release() { Pad().OnPointerUp(new PointerEventData(null)); }
+    static void Release() { var pad = Pad(); if (pad != null) pad.OnPointerUp(new PointerEventData(null)); else Console.WriteLine("no active pad"); }
 
     static string Short(string text) { return text.Length > 100 ? text.Substring(0, 97) + "..." : text; }
 

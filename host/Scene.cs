@@ -124,6 +124,8 @@ public static class Scene
         gm.astroidSpace = astroids;
 
         var utils = Go("Utils").AddComponent<Utils>();
+        // On an object of its own that stays active, so skins unlocked off the skins screen are selected too.
+        var collection = Go("SkinCollection").AddComponent<SkinCollection>();
         var events = Go("UIEvents").AddComponent<MimeMex.UIEventManager>();
         // The canvases come after the managers, whose Awakes they need.
         var root = Go("Canvas").transform;
@@ -184,7 +186,7 @@ public static class Scene
         Set(crossButton, "button", crossBtn);
         Set(crossButton, "appIcon", Add<Image>("AppIcon", crossBtn.transform));
 
-        SkinCanvas(root, gm, ui, player, fan);
+        SkinCanvas(root, gm, ui, player, fan, collection);
 
         var congrats = Go("CongratsCanvas", root, false);
         ui.congratsCanvas = congrats;
@@ -266,12 +268,12 @@ public static class Scene
         return fleet;
     }
 
-    static void SkinCanvas(Transform root, GameManager gm, UICanvasController ui, PlayerFleet player, BeAFan fan)
+    static void SkinCanvas(Transform root, GameManager gm, UICanvasController ui, PlayerFleet player, BeAFan fan, SkinCollection collection)
     {
         var canvas = Canvas<UICanvas>(UICanvasType.Skin, root, true);
         ui.skinCanvas = canvas.gameObject;
         var t = canvas.transform;
-        var collection = canvas.gameObject.AddComponent<SkinCollection>();
+        // On an object of its own that stays active, so skins unlocked off the skins screen are selected too.
         var screen = canvas.gameObject.AddComponent<SkinsScreen>();
         screen.screenAnim = canvas.gameObject.AddComponent<Animator>();
         screen.playerFleet = player;
@@ -319,7 +321,7 @@ public static class Scene
             else if (types[i].skinType == SkinType.Condition)
             {
                 var c = item.AddComponent<ConditionSkinItem>();
-                c.conditionArea = Go("ConditionArea", it);
+                c.conditionArea = Go("ConditionArea", it, false);
                 c.conditionText = Label("ConditionText" + i, c.conditionArea.transform);
                 c.conditionRemaining = Label("ConditionRemaining" + i, c.conditionArea.transform);
                 c.NameObj = Go("Name", it);
@@ -349,7 +351,7 @@ public static class Scene
             skin.itemBackImage = Add<Image>("Back", it);
             skin.itemBackSprite = Blank("Back", Color.gray);
             skin.itemBackHoverSprite = Blank("BackHover", Color.white);
-            skin.selectButton = Btn("Select" + i, it);
+            skin.selectButton = Btn("Select" + i, it, null, false);
             skin.TryButton = Btn("Try" + i, it, null, false);
             skin.tryPopup = wheel;
             skin.NewBanner = Go("New" + i, it, false);

@@ -594,6 +594,12 @@ public class PlayerFleet : Fleet
 
     public bool CanShowIncentivizedAd()
     {
+        // A start-bigger ad leaves a gap of that many deaths before the offer comes back.
+        if (countDownForIncentivizedAd > 0)
+        {
+            countDownForIncentivizedAd--;
+            return false;
+        }
         if (AdManager.Instance.IsRewardedAdLoaded())
         {
             return true;
@@ -632,8 +638,8 @@ public class PlayerFleet : Fleet
         var autoAddCoord = autoAddToggle.GetComponent<RectTransform>();
         var coolDownBarCoord = coolDownBar.GetComponent<RectTransform>();
         var notifierCoord = notifier.GetComponent<RectTransform>();
-        // 1 switches the controls to the banner layout and moves the notifier. 0 restores the
-        // plain layout, and other values change nothing.
+        // 1 switches the controls and the notifier to the banner layout. 0 restores the plain
+        // layout of both, and other values change nothing.
         if (bannerAd == 1)
         {
             autoShootCoord.anchoredPosition = new Vector2(autoShootCoord.anchoredPosition.x, -172.5f);
@@ -647,6 +653,7 @@ public class PlayerFleet : Fleet
             autoShootCoord.anchoredPosition = new Vector2(autoShootCoord.anchoredPosition.x, -70);
             autoAddCoord.anchoredPosition = new Vector2(autoAddCoord.anchoredPosition.x, -70);
             coolDownBarCoord.anchoredPosition = new Vector2(coolDownBarCoord.anchoredPosition.x, -30);
+            notifier.GetComponent<UINotifier>().SetMessagesPos4BannerAd(bannerAd);
         }
     }
 }

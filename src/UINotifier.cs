@@ -15,6 +15,7 @@ public class UINotifier : MonoBehaviour
     Queue<NotifierMessage> messages;
     WaitForSeconds wfs;
     WaitForEndOfFrame wfeof;
+    Coroutine dangerCoroutine;
 
     void Start()
     {
@@ -64,8 +65,9 @@ public class UINotifier : MonoBehaviour
 
     void PlayerFleet_OnPlayerOutOfMap(bool outOfMap)
     {
-        if (outOfMap) StartCoroutine(ShowDangerCoroutine(new NotifierMessage(NotifierType.Danger, "Danger! Return The Field!", string.Empty)));
-        else HideMessage(dangerMessage);
+        // The countdown of an earlier exit is stopped on return, so it cannot hide a later one.
+        if (outOfMap) dangerCoroutine = StartCoroutine(ShowDangerCoroutine(new NotifierMessage(NotifierType.Danger, "Danger! Return The Field!", string.Empty)));
+        else { if (dangerCoroutine != null) StopCoroutine(dangerCoroutine); HideMessage(dangerMessage); }
     }
 
     void PlayerFleet_OnPlayerKillFleet(string killerName, string victimName, int acquiredScore, int killerRank, int victimRank, bool isPlayer)

@@ -27,7 +27,7 @@ namespace UnityEngine
         internal Vector2 Center { get { return (Vector2)transform.position + offset; } }
         internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
         public Bounds bounds { get { var h = HalfSize; return new Bounds(Center, new Vector3(h.x * 2, h.y * 2, 0)); } }
-        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
+        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>() ?? GetComponentInParent<Rigidbody2D>(); } }
         internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
 
         internal bool Overlaps(Vector2 point, float radius)
@@ -71,7 +71,10 @@ namespace UnityEngine
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1)
         {
-            return Runtime.colliders.Where(c => c.Live && (layerMask & (1 << c.gameObject.layer)) != 0 && Simulated(c) && c.Overlaps(point, radius)).ToArray();
+            var hits = new List<Collider2D>();
+            foreach (var c in Runtime.colliders)
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Live && c.Overlaps(point, radius) && Simulated(c)) hits.Add(c);
+            return hits.ToArray();
         }
 
         /// <summary>Sends OnTriggerEnter2D and OnTriggerExit2D for pairs with a trigger and a simulated rigidbody.</summary>
@@ -80,13 +83,14 @@ namespace UnityEngine
             var live = Runtime.colliders.Where(c => c.Live && Simulated(c)).ToList();
             var body = live.ToDictionary(c => c, c => c.attachedRigidbody);
             var now = new HashSet<(Collider2D, Collider2D)>();
-            foreach (var a in live.Where(c => c.isTrigger))
+            // Only pairs with a script that listens can matter.
+            foreach (var a in live.Where(c => c.GetComponents<MonoBehaviour>().Any(m => Runtime.Handles(m, "OnTriggerEnter2D") || Runtime.Handles(m, "OnTriggerExit2D"))))
                 foreach (var b in live)
                 {
-                    if (a == b || (b.isTrigger && b.GetInstanceID() < a.GetInstanceID())) continue;
+                    if (a == b || (!a.isTrigger && !b.isTrigger)) continue;
                     var ra = body[a]; var rb = body[b];
                     if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
-                    if (a.Overlaps(b)) now.Add((a, b));
+                    if (a.Overlaps(b)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
             foreach (var p in now.Where(p => !touching.Contains(p)).ToList()) Notify(p, "OnTriggerEnter2D");
             foreach (var p in touching.Where(p => !now.Contains(p)).ToList()) Notify(p, "OnTriggerExit2D");

@@ -143,6 +143,8 @@ namespace UnityEngine
             return call;
         }
 
+        internal static bool Handles(MonoBehaviour b, string message) { return Find(b.GetType(), message) != null; }
+
         internal static bool Send(MonoBehaviour b, string message, object arg = null)
         {
             var call = Find(b.GetType(), message);
@@ -158,10 +160,15 @@ namespace UnityEngine
             foreach (var b in behaviours.ToList()) if (Live(b)) Send(b, message, arg);
         }
 
+        /// <summary>Like Unity, objects made by a Start get theirs in the same pass, before any physics.</summary>
         static void RunStarts()
         {
-            foreach (var b in behaviours.ToList())
-                if (!b.started && Live(b)) { b.started = true; Send(b, "Start"); }
+            for (bool any = true; any; )
+            {
+                any = false;
+                foreach (var b in behaviours.ToList())
+                    if (!b.started && Live(b)) { b.started = any = true; Send(b, "Start"); }
+            }
         }
 
         static void Call(string message)

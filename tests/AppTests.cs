@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DalraVo.Security;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Jobs 17 to 20 and 22: settings, sharing, sessions, cross promotion and the small parts.</summary>
+public class AppTests : GameTest
+{
+    const string IconKey = "spacerace-icon-spacerace-icon-1";
+
+    string StartReturning()
+    {
+        PlayerPrefs.SetFloat("Best Session Time", 40);
+        return Start();
+    }
+
+    [Fact]
+    public void SettingsAreKeptForTheNextStart()
+    {
+        StartReturning();
+        Run("type PlayerName Ace", "click SwitchPad", "click Skins", "frames 2", "click NextColor",
+            "click SkinPlay", "wait 1", "toggle AutoShoot", "toggle AutoAdd");
+
+        Start();
+        Assert.Contains("SwitchPadText=Dynamic", Run("show"));
+        Assert.True(GameManager.instance.DynamicPad.activeSelf);
+        Assert.False(GameManager.instance.StaticPad.activeSelf);
+        Assert.Equal("Ace", Host.Find<InputField>("PlayerName").text);
+        Assert.Equal(GameManager.instance.colorList[1], ColorSelection.Instance.ColorBox.color);
+        var round = Run("click Play", "wait 1", "show");
+        Assert.Contains("toggles: AutoShoot on, AutoAdd off", round);
+        Assert.Contains("player: Ace at", round);
+        Assert.Equal(GameManager.instance.colorList[1], PlayerFleet.Instance.playerColor);
+    }
+
+    [Fact]
+    public void ShareTheGameAndOpenTheRatePage()
+    {
+        StartReturning();
+        var shown = Run("click Share", "click Rate");
+        Assert.Contains("Share: Check out this game that I have just found!", shown);
+        Assert.Contains("[OpenURL] market://details?id=" + Application.identifier, shown);
+    }
+
+    [Fact]
+    public void PauseOfAMinuteIsANewSession()
+    {
+        StartReturning();
+        var gaps = typeof(PlayerFleet).GetField("watchAdClickCount", BindingFlags.Instance | BindingFlags.NonPublic);
+        gaps.SetValue(PlayerFleet.Instance, 2);
+        Assert.DoesNotContain("REQUEST", Run("pause", "resume 59", "frames 2"));
+        Assert.Equal(1, PlayerPrefs.GetInt("AppSessionCount"));
+        Assert.Equal(2, gaps.GetValue(PlayerFleet.Instance));
+
+        Assert.Contains("CrossPromotionServer: REQUEST", Run("pause", "resume 60", "frames 2"));
+        Assert.Equal(2, PlayerPrefs.GetInt("AppSessionCount"));
+        Assert.Equal(0, gaps.GetValue(PlayerFleet.Instance));
+    }
+
+    [Fact]
+    public void LeavingOnTheSkinsScreenHidesTheNewBanners()
+    {
+        StartReturning();
+        Assert.True(SkinCollection.Instance.skinItems[9].NewBanner.activeSelf);
+        Run("click Skins", "frames 2", "pause");
+        Start();
+        Assert.False(SkinCollection.Instance.skinItems[9].NewBanner.activeSelf);
+    }
+
+    [Fact]
+    public void CampaignIconIsCachedAndTheButtonSlidesInAndSendsTheClick()
+    {
+        StartReturning();
+        Run("wait 1");
+        var button = (RectTransform)Host.Find<Button>("CrossPromo").transform;
+        Assert.Equal(22, button.anchoredPosition.x);
+        Assert.NotNull(Host.Find<Image>("AppIcon").sprite);
+        Assert.True(PlayerPrefs.HasKey(IconKey));
+        Assert.Equal("REQUEST", Host.Server.Actions.Last().Type);
+
+        var click = Run("click CrossPromo", "wait 1");
+        Assert.Equal("CLICK", Host.Server.Actions.Last().Type);
+        Assert.Contains("\"req_id\"", Host.Server.Actions.Last().Json);
+        Assert.Contains("[OpenURL] http://play.google.com/store/apps/details?id=com.example.spacerace", click);
+    }
+
+    [Fact]
+    public void CachedIconIsUsedInsteadOfADownload()
+    {
+        PlayerPrefs.SetString(IconKey, Convert.ToBase64String(new Texture2D(8, 8).EncodeToPNG()));
+        StartReturning();
+        Run("wait 1");
+        Assert.Equal(8, Host.Find<Image>("AppIcon").sprite.texture.width);
+    }
+
+    [Fact]
+    public void ReloadBuildsTheSceneAgain()
+    {
+        StartReturning();
+        var before = GameManager.instance;
+        var reload = Run("click Reload", "frames 2", "wait 1", "show");
+        Assert.NotSame(before, GameManager.instance);
+        Assert.Contains("canvas: Main", reload);
+        Assert.DoesNotContain("Exception", reload);
+    }
+
+    [Fact]
+    public void DirectionClicksAreRaised()
+    {
+        var got = new List<int>();
+        MimeMex.UIEventManager.DirectionButtonClickEvent record = d => got.Add(d);
+        MimeMex.UIEventManager.OnDirectionButtonClick += record;
+        try
+        {
+            StartReturning();
+            Run(new[] { "click Play", "wait 1" }.Concat(Enumerable.Range(0, 6).Select(i => "click Direction" + i)).ToArray());
+            Assert.Equal(Enumerable.Range(0, 6), got);
+        }
+        finally { MimeMex.UIEventManager.OnDirectionButtonClick -= record; }
+    }
+
+    [Fact]
+    public void CrossTestPanelLogsTheRequestAndResponseAndSendWritesIt()
+    {
+        StartReturning();
+        var log = Host.Find<Text>("ResultText").text;
+        Assert.Contains("REQUEST\n{", log);
+        Assert.Contains("RESPONSE\ncode : 200", log);
+        Run("click Send");
+        Assert.Equal("response field", Host.Find<Text>("ResultText").text);
+    }
+
+    [Fact]
+    public void TestTintsACopyOfItsMaterialRed()
+    {
+        StartReturning();
+        var tinted = Host.Find<Image>("TestImage").material;
+        Assert.Equal(Color.red, tinted.color);
+        Assert.NotSame(Host.Find<Image>("SwitchPadImage").material, tinted);
+        Assert.Equal(Color.white, Host.Find<Image>("SwitchPadImage").material.color);
+    }
+
+    [Fact]
+    public void SecurityDecryptsWhatItEncrypts()
+    {
+        const string key = "0123456789abcdef0123456789abcdef", text = "{\"type\":\"REQUEST\"}";
+        var cipher = DalraVoSecurity.EncryptStringAES(text, key);
+        Assert.NotEqual(text, cipher);
+        Assert.Equal(text, DalraVoSecurity.DecryptStringAES(cipher, key));
+    }
+}

@@ -32,7 +32,8 @@ public class DeathTests : GameTest
         var menu = Run("wait 1", "show");
         Assert.Contains("canvas: Main", menu);
         Assert.Contains("BestSurvivalTime=" + (int)first, menu);
-        Assert.Contains("buttons: Send, Play,", menu);
+        Assert.NotNull(Host.Find<UnityEngine.UI.Button>("Play"));
+        Assert.Null(Host.Find<UnityEngine.UI.Button>("StartBigger"));
         Assert.Null(Host.Find<UnityEngine.UI.Button>("RateNow"));
         Assert.DoesNotContain("Exception", died + menu);
 

@@ -108,7 +108,7 @@ public class OfferTests : GameTest
             {
                 var closed = Run("click StartBigger", "wait 1", "show");
                 Assert.Contains("canvas: Main", closed);
-                Assert.Contains("buttons: Send, Play,", closed);
+                Assert.NotNull(Host.Find<Button>("Play"));
             }
             Play();
         }

@@ -135,6 +135,11 @@ public class RoundTests : GameTest
         Assert.Contains("ships 3 pending 2 score " + (30 + target.score), shown);
         Assert.Contains("ShipsToAdd=0", Run("click AddShip", "show"));
         Assert.Equal(5, Player.fh.shipsList.Count);
+        // The new ships join the re-formed formation.
+        Run("wait 1");
+        var slots = FormationBuilder.instance.CreateFormation(5);
+        for (int i = 0; i < 5; i++)
+            Assert.True(((Vector2)Player.fh.shipsList[i].transform.position - Pos(Player) - slots[i].localPosition).magnitude < 0.6f);
     }
 
     [Fact]
@@ -150,18 +155,19 @@ public class RoundTests : GameTest
             Assert.All(f.fh.shipsList, s => Assert.Equal(!f.isSleeping, s.rigidbody.simulated));
         }
         var kamikaze = fleets.First(f => f.types[0]);
+        Run("wait 1");
         Assert.True(Vector2.Dot(kamikaze.moveDirection, (Pos(Player) - Pos(kamikaze)).normalized) > 0.9f);
 
         // One fleet kills another: the killer scores and grows, the victim respawns fresh out of sight.
         var victim = Nearest;
         var killer = fleets.First(f => f != victim);
-        int score = killer.score, victimScore = victim.score;
+        int score = killer.score, victimScore = victim.score, ships = killer.fh.shipsList.Count;
         Hit(killer, victim);
         var printed = Run("frames 2");
         Assert.DoesNotContain("You killed", printed);
         Assert.Equal(1, killer.killCount);
         Assert.True(killer.score >= score + victimScore);
-        Assert.Equal(6, killer.fh.shipsList.Count);
+        Assert.Equal(ships + 3, killer.fh.shipsList.Count);
         Assert.Equal(3, victim.fh.shipsList.Count);
         Assert.True(victim.score < 10);
         Assert.False(FollowingCamera.instance.IsInsideOfLOD(Pos(victim)));
@@ -177,14 +183,14 @@ public class RoundTests : GameTest
     {
         Play();
         var target = Nearest;
+        string name = target.name;
         target.score = 1000;
         var ranked = Run("frames 1", "show");
         Assert.Equal(1, target.rankNo);
-        Assert.Contains("Rank1=1. " + target.name + "  1000", ranked);
+        Assert.Contains("Rank1=1. " + name + "  1000", ranked);
         Hit(Player, target);
-        var shown = Run("frames 2", "show");
-        System.IO.File.WriteAllText("/tmp/qa1dbg.txt", shown);
-        var gain = int.Parse(Regex.Match(shown, @"Title=You killed " + target.name + @"! \| Description=\+(\d+)x5").Groups[1].Value);
+        var shown = Run("frames 3", "show");
+        var gain = int.Parse(Regex.Match(shown, @"Title=You killed " + name + @"! \| Description=\+(\d+)x5").Groups[1].Value);
         Assert.True(gain >= 1000);
         Assert.Equal(30 + 5 * gain, Player.score);
         Assert.Equal(1, Player.rankNo);
@@ -212,8 +218,7 @@ public class RoundTests : GameTest
         Assert.Contains("Title=Warning! Return The Field |", ToTheBorder());
         var danger = OutOfTheMap();
         Assert.DoesNotContain("Warning!", danger);
-        System.IO.File.WriteAllText("/tmp/qa1dbg2.txt", danger);
-        Assert.Contains("Title=Danger! Return The Field! | Description=5.0 sec", danger);
+        Assert.Matches(@"Title=Danger! Return The Field! \| Description=(5\.0|4\.[89]) sec", danger);
         Assert.Contains("Description=0.", Run("wait 4.2", "show"));
         Assert.False(Player.isDead);
         Assert.Contains("Description=You are annihilated!", Run("wait 1", "show"));

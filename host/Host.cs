@@ -25,6 +25,7 @@ public class Host
         UnityEngine.Random.InitState(seed);
         AdManager.nextAd = "none";
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Runtime.ResetClock();
         Runtime.sceneBuilder = Scene.Build;
         Runtime.LoadScene();
         Runtime.Frame(FrameTime);

@@ -84,12 +84,11 @@ public class DeathTests : GameTest
     [Fact]
     public void BackFromALongRoundTheRatePopupWinsOverAnInterstitial()
     {
-        // Arranged: the third session, rounds made long by moving their start back, and (on the
-        // engine's clock, shared by all tests) over a minute of realtime since the start.
+        // Arranged: the third session, rounds made long by moving their start back, and over a minute
+        // of realtime since the start.
         PlayerPrefs.SetInt("AppSessionCount", 2);
-        var clock = typeof(Time).GetProperty("realtimeSinceStartup");
-        clock.SetValue(null, Mathf.Max(Time.realtimeSinceStartup, 61));
         Start();
+        typeof(Time).GetProperty("realtimeSinceStartup").SetValue(null, 61f);
         Run("ads close", "click Play", "wait 1");
         GameManager.instance.playSessionTimeStart -= 30;
         DieOutOfMap();

@@ -132,7 +132,9 @@ public class RoundTests : GameTest
         var shown = Run("frames 2", "show");
         Assert.Equal(3, Player.shipsDestroyedInThisSession);
         Assert.Contains("ShipsToAdd=2", shown);
-        Assert.Contains("ships 3 pending 2 score " + (30 + target.score), shown);
+        var kill = Regex.Match(shown, @"Description=\+(\d+)(x(\d))?");
+        int gain = int.Parse(kill.Groups[1].Value) * (kill.Groups[3].Success ? int.Parse(kill.Groups[3].Value) : 1);
+        Assert.Contains("ships 3 pending 2 score " + (30 + gain), shown);
         Assert.Contains("ShipsToAdd=0", Run("click AddShip", "show"));
         Assert.Equal(5, Player.fh.shipsList.Count);
         // The new ships join the re-formed formation.

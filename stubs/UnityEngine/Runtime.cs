@@ -177,6 +177,14 @@ namespace UnityEngine
                 if (b.started && Live(b)) Send(b, message);
         }
 
+        /// <summary>The clocks of a new start of the app.</summary>
+        public static void ResetClock()
+        {
+            frameClock = fixedClock = 0;
+            Time.time = Time.realtimeSinceStartup = 0;
+            Time.frameCount = 0;
+        }
+
         /// <summary>One frame of dt seconds: Start, FixedUpdate steps with physics, Update, coroutines, LateUpdate,
         /// end-of-frame coroutines, then the destroys and a requested scene load.</summary>
         public static void Frame(float dt)

@@ -82,7 +82,6 @@ public static class Scene
         var gmObject = Go("GameManager");
         var gm = gmObject.AddComponent<GameManager>();
         gmObject.AddComponent<AdManager>();
-        gm.GameAnalyticsObj = Go("GameAnalytics");
         gm.ShipStore = Load("shipStore", ScriptableObject.CreateInstance<ShipStore>());
         foreach (var type in gm.ShipStore.shipTypes)
         {
@@ -123,26 +122,25 @@ public static class Scene
         astroids.astroid.AddComponent<CircleCollider2D>();
         gm.astroidSpace = astroids;
 
-        var utils = Go("Utils").AddComponent<Utils>();
+        Go("Utils").AddComponent<Utils>();
         // On an object of its own that stays active, so skins unlocked off the skins screen are selected too.
         var collection = Go("SkinCollection").AddComponent<SkinCollection>();
         var events = Go("UIEvents").AddComponent<MimeMex.UIEventManager>();
         // The canvases come after the managers, whose Awakes they need.
         var root = Go("Canvas").transform;
         values.canvasScaler = root.gameObject.AddComponent<CanvasScaler>();
-        var crossTest = CrossTestPanel(root);
+        // The test panel comes before the handler, which hands it the advertising id in its Awake.
+        CrossTestPanel(root);
         var cross = Go("CrossPromotion").AddComponent<CrossPromotionHandler>();
         cross.config = Load("crossPromotionConfig", ScriptableObject.CreateInstance<CrossPromotionConfig>());
         cross.config.ROOT_URL = crossPromotionUrl ?? cross.config.ROOT_URL;
-        var test = Go("Test").AddComponent<Test>();
-        test.test = Add<Image>("TestImage", root);
+        Go("Test").AddComponent<Test>().test = Add<Image>("TestImage", root);
         #endregion
 
         #region Player fleet
         var player = Fleet<PlayerFleet, Pivot>("PlayerFleet");
         gm.playerFleet = player;
         cam.player = player.transform.GetChild(2).gameObject;
-        player.PlayerSkin = player.gameObject.AddComponent<SpriteRenderer>();
         #endregion
 
         #region Canvases
@@ -273,7 +271,6 @@ public static class Scene
         var canvas = Canvas<UICanvas>(UICanvasType.Skin, root, true);
         ui.skinCanvas = canvas.gameObject;
         var t = canvas.transform;
-        // On an object of its own that stays active, so skins unlocked off the skins screen are selected too.
         var screen = canvas.gameObject.AddComponent<SkinsScreen>();
         screen.screenAnim = canvas.gameObject.AddComponent<Animator>();
         screen.playerFleet = player;
@@ -399,7 +396,7 @@ public static class Scene
         for (int i = 0; i < 6; i++) { int d = i; Btn("Direction" + i, directions, () => events.ClickDirectionButton(d)); }
     }
 
-    static CrossTest CrossTestPanel(Transform root)
+    static void CrossTestPanel(Transform root)
     {
         var panel = Add<CrossTest>("CrossTestPanel", root);
         var t = panel.transform;
@@ -412,6 +409,5 @@ public static class Scene
         panel.SecretInput = Add<InputField>("SecretInput", t);
         panel.SendButton = Btn("Send", t);
         panel.ResultText = Add<Text>("ResultText", t);
-        return panel;
     }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
     }
 
@@ -21,37 +19,26 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 arg) { foreach (var c in calls.ToArray()) c(arg); }
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : MonoBehaviour { public static EventSystem current; }
-    public class UIBehaviour : MonoBehaviour { }
+    public class EventSystem : MonoBehaviour { }
     public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } }
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public int pointerId { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerDrag { get; set; }
-        public GameObject pointerPress { get; set; }
     }
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
@@ -59,32 +46,25 @@ namespace UnityEngine.UI
     using UnityEngine.Events;
     using UnityEngine.EventSystems;
 
-    public class Graphic : UIBehaviour
+    public class Graphic : MonoBehaviour
     {
         static Material defaultMaterial;
         Material mat;
         public virtual Color color { get; set; } = Color.white;
         public Material material { get { return mat ?? (defaultMaterial = defaultMaterial ?? new Material { name = "Default UI Material" }); } set { mat = value; } }
     }
-    public class MaskableGraphic : Graphic { }
 
-    public class Image : MaskableGraphic
-    {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1;
-        public Type type { get; set; }
-    }
+    public class Image : Graphic { public Sprite sprite { get; set; } }
 
-    public class RawImage : MaskableGraphic { public Texture texture { get; set; } }
+    public class RawImage : Graphic { public Texture texture { get; set; } }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text { get; set; } = "";
         public int fontSize { get; set; } = 14;
     }
 
-    public class Selectable : UIBehaviour { public bool interactable { get; set; } = true; }
+    public class Selectable : MonoBehaviour { public bool interactable { get; set; } = true; }
 
     public class Button : Selectable
     {
@@ -98,21 +78,12 @@ namespace UnityEngine.UI
         bool value;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
         public bool isOn { get { return value; } set { if (this.value == value) return; this.value = value; onValueChanged.Invoke(value); } }
-        public void SetIsOnWithoutNotify(bool v) { value = v; }
     }
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
         float current;
-        public float minValue { get; set; } = 0;
-        public float maxValue { get; set; } = 1;
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float value
-        {
-            get { return current; }
-            set { float v = Mathf.Clamp(value, minValue, maxValue); if (v == current) return; current = v; onValueChanged.Invoke(v); }
-        }
+        public float value { get { return current; } set { current = Mathf.Clamp01(value); } }
     }
 
     public class InputField : Selectable
@@ -122,15 +93,14 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
     }
 
-    public class CanvasScaler : UIBehaviour { public Vector2 referenceResolution { get; set; } = new Vector2(1920, 1080); }
-    public class Canvas : Behaviour { public int sortingOrder { get; set; } }
+    public class CanvasScaler : MonoBehaviour { public Vector2 referenceResolution { get; set; } = new Vector2(1920, 1080); }
 }
 
 namespace TMPro
 {
     using UnityEngine;
 
-    public class TMP_Text : UnityEngine.UI.MaskableGraphic
+    public class TMP_Text : UnityEngine.UI.Graphic
     {
         public string text { get; set; } = "";
         public float fontSize { get; set; } = 36;

@@ -40,7 +40,6 @@ namespace UnityEngine.Networking
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public void SetRequestHeader(string name, string value) { headers[name] = value; }
-        public UnityWebRequestAsyncOperation SendWebRequest() { return Send(); }
 
         public UnityWebRequestAsyncOperation Send()
         {
@@ -75,9 +74,7 @@ namespace UnityEngine
         public string url { get; private set; }
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
         public override bool keepWaiting { get { return false; } }
-        public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url)
         {

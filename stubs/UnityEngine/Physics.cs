@@ -6,16 +6,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
     public class Rigidbody2D : Component
     {
         public bool simulated { get; set; } = true;
-        public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Kinematic;
-        public float gravityScale { get; set; }
-        public Vector2 velocity { get; set; }
-        public Vector2 position { get { return transform.position; } set { MovePosition(value); } }
-        public float rotation { get { return transform.rotation.eulerAngles.z; } set { MoveRotation(value); } }
         public void MovePosition(Vector2 p) { transform.position = new Vector3(p.x, p.y, transform.position.z); }
         public void MoveRotation(float angle) { transform.rotation = Quaternion.Euler(0, 0, angle); }
     }
@@ -23,11 +16,10 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
-        internal Vector2 Center { get { return (Vector2)transform.position + offset; } }
+        internal Vector2 Center { get { return transform.position; } }
         internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
         public Bounds bounds { get { var h = HalfSize; return new Bounds(Center, new Vector3(h.x * 2, h.y * 2, 0)); } }
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>() ?? GetComponentInParent<Rigidbody2D>(); } }
+        internal Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>() ?? GetComponentInParent<Rigidbody2D>(); } }
         internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
 
         internal bool Overlaps(Vector2 point, float radius)
@@ -54,7 +46,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        public Vector2 size { get; set; } = new Vector2(1, 1);
         internal override Vector2 HalfSize { get { return new Vector2(size.x * Mathf.Abs(transform.localScale.x), size.y * Mathf.Abs(transform.localScale.y)) / 2; } }
     }
 
@@ -63,11 +55,6 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         static bool Simulated(Collider2D c) { var rb = c.attachedRigidbody; return rb == null || rb.simulated; }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = -1)
-        {
-            return OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
-        }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1)
         {

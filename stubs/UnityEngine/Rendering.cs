@@ -8,9 +8,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
         public float orthographicSize { get; set; } = 5;
-        public bool orthographic { get; set; } = true;
     }
 
     public class Renderer : Component
@@ -25,7 +23,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -80,23 +77,19 @@ namespace UnityEngine
             }
         }
 
-        public Color GetPixel(int x, int y) { int i = (y * width + x) * 4; return new Color(pixels[i] / 255f, pixels[i + 1] / 255f, pixels[i + 2] / 255f, pixels[i + 3] / 255f); }
         public void SetPixel(int x, int y, Color c)
         {
             int i = (y * width + x) * 4;
             pixels[i] = (byte)(c.r * 255); pixels[i + 1] = (byte)(c.g * 255); pixels[i + 2] = (byte)(c.b * 255); pixels[i + 3] = (byte)(c.a * 255);
         }
-        public void Apply() { }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+            return new Sprite { texture = texture, name = texture.name };
         }
     }
 
@@ -106,14 +99,10 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public string currentState { get; private set; }
-        public float speed { get; set; } = 1;
         public void Play(string stateName) { Play(stateName, -1, 0); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0); }
         public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
         public void SetFloat(string n, float v) { floats[n] = v; }
-        public float GetFloat(string n) { return floats.TryGetValue(n, out var v) ? v : 0; }
         public void SetBool(string n, bool v) { bools[n] = v; }
-        public bool GetBool(string n) { return bools.TryGetValue(n, out var v) && v; }
-        public void SetTrigger(string n) { bools[n] = true; }
     }
 }

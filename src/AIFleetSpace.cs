@@ -20,7 +20,6 @@ public class AIFleetSpace : MonoBehaviour
         for (int i = 0; i < v.InitialActiveAICount; i++)
         {
             GameObject gm = Instantiate(aiFleet, transform);
-            gm.SetActive(true);
             AIFleet f = gm.GetComponent<AIFleet>();
             // The first ones are kamikazes, then player killers; the last ones never flee.
             f.types = new bool[5];

@@ -48,7 +48,6 @@ public class AstroidSpace : MonoBehaviour
         float area = Values.instance.AreaSize;
         Orbit o = new Orbit();
         o.astroid = Instantiate(astroid, transform).transform;
-        o.astroid.gameObject.SetActive(true);
         o.center = new Vector2(Random.Range(-area, area), Random.Range(-area, area));
         o.radius = Random.Range(Values.instance.AstroidRotationRadiusMin, Values.instance.AstroidRotationRadiusMax);
         o.speed = Random.Range(Values.instance.AstroidRotationSpeedMin, Values.instance.AstroidRotationSpeedMax);

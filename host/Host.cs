@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using TMPro;
@@ -105,7 +104,11 @@ public class Host
         pad.OnDrag(new PointerEventData(null) { position = pad.origin + axes * pad.radius });
     }
 
-    static void Release() { var pad = Pad(); if (pad != null) pad.OnPointerUp(new PointerEventData(null)); else Console.WriteLine("no active pad"); }
+    static void Release()
+    {
+        var pad = Pad();
+        if (pad == null) Console.WriteLine("no active pad"); else pad.OnPointerUp(new PointerEventData(null));
+    }
 
     static string Short(string text) { return text.Length > 100 ? text.Substring(0, 97) + "..." : text; }
 

@@ -89,6 +89,28 @@ public class AppTests : GameTest
     }
 
     [Fact]
+    public void NoCampaignForTheAppLeavesTheButtonOut()
+    {
+        Application.identifier = "com.example.nocampaign";
+        try
+        {
+            Assert.Contains("REQUEST from com.example.nocampaign -> NO_FILL", StartReturning());
+            Run("wait 1");
+            Assert.False(DalraVo.Crosspromotion.CrossPromotionHandler.Instance.IsAdLoaded());
+            Assert.Equal(-200, ((RectTransform)Host.Find<Button>("CrossPromo").transform).anchoredPosition.x);
+        }
+        finally { Application.identifier = "com.example.fleetbattle"; }
+    }
+
+    [Fact]
+    public void OfflineTheNewSessionsRequestWaitsForTheNetwork()
+    {
+        StartReturning();
+        Assert.DoesNotContain("REQUEST", Run("pause", "net off", "resume 60", "wait 1"));
+        Assert.Contains("CrossPromotionServer: REQUEST", Run("net on", "frames 2"));
+    }
+
+    [Fact]
     public void CachedIconIsUsedInsteadOfADownload()
     {
         PlayerPrefs.SetString(IconKey, Convert.ToBase64String(new Texture2D(8, 8).EncodeToPNG()));
@@ -151,5 +173,6 @@ public class AppTests : GameTest
         var cipher = DalraVoSecurity.EncryptStringAES(text, key);
         Assert.NotEqual(text, cipher);
         Assert.Equal(text, DalraVoSecurity.DecryptStringAES(cipher, key));
+        Assert.Throws<ArgumentException>(() => DalraVoSecurity.DecryptStringAES(cipher, "fedcba9876543210fedcba9876543210"));
     }
 }

@@ -32,9 +32,7 @@ namespace UnityEngine
         /// <summary>Takes effect at the end of the frame, as in Unity.</summary>
         public static void Destroy(Object obj) { if (!(obj is null)) Runtime.pendingDestroy.Add(obj); }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Runtime.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Runtime.Clone(original, position, rotation, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Runtime.Clone(original, position, rotation, parent); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Runtime.Clone(original, null, null, parent); }
     }
 
@@ -49,15 +47,13 @@ namespace UnityEngine
         public int layer { get; set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] types)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
             transform.Attach(this);
             components.Add(transform);
             Runtime.objects.Add(this);
-            foreach (var t in types) AddComponent(t);
         }
 
         public bool activeSelf { get { return active; } }

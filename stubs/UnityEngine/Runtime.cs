@@ -293,8 +293,6 @@ namespace UnityEngine
 
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
         {
-            if (!(original is GameObject) && !(original is Component))
-                return (Object)CopyFields(original, Activator.CreateInstance(original.GetType(), true), new Dictionary<object, object>(), true);
             var root = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>();
             bool wasLoading = loading;
@@ -319,7 +317,7 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name) { tag = src.tag, layer = src.layer, active = src.active };
             map[src] = go;
-            if (src.transform is RectTransform srt) ((RectTransform)go.AddComponent<RectTransform>()).anchoredPosition = srt.anchoredPosition;
+            if (src.transform is RectTransform srt) go.AddComponent<RectTransform>().anchoredPosition = srt.anchoredPosition;
             go.transform.localPosition = src.transform.localPosition;
             go.transform.localScale = src.transform.localScale;
             go.transform.rotation = src.transform.rotation;

@@ -30,8 +30,7 @@ namespace UnityEngine.Networking
     {
         internal static readonly HttpClient client = new HttpClient();
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
-        public string url { get; set; }
-        public string method { get; set; }
+        readonly string url, method;
         public int timeout { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public DownloadHandler downloadHandler { get; set; }
@@ -71,14 +70,12 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction
     {
-        public string url { get; private set; }
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
         public override bool keepWaiting { get { return false; } }
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 var response = Networking.UnityWebRequest.client.GetAsync(url).GetAwaiter().GetResult();

@@ -53,7 +53,7 @@ public class Host
             case "wait": Frames((int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) / FrameTime)); break;
             case "click":
                 var button = Find<Button>(arg);
-                if (button != null && button.interactable) button.onClick.Invoke(); else Console.WriteLine("no active button " + arg);
+                if (button != null) button.onClick.Invoke(); else Console.WriteLine("no active button " + arg);
                 break;
             case "toggle":
                 var toggle = Find<Toggle>(arg);

@@ -207,8 +207,6 @@ public static class Scene
         ui.screenshotCanvas = shot.gameObject;
         shot.screenshotImage = Add<RawImage>("Screenshot", shot.transform);
         shot.backButton = Btn("ScreenshotBack", shot.transform);
-        ui.exitCanvas = Go("ExitCanvas", root, false);
-        ui.connectionLost = Go("ConnectionLost", root, false);
 
         var popups = Go("Popups", root);
         var rate = popups.AddComponent<RatePopup>();
@@ -286,7 +284,6 @@ public static class Scene
         colors.ColorBox = Add<Image>("ColorBox", colors.transform);
 
         var wheel = Add<WheelPopup>("WheelPopup", t, false);
-        wheel.WheelFreePoint = Go("FreePoint", wheel.transform).transform;
         wheel.SkinImage = Add<Image>("WheelSkin", wheel.transform);
         wheel.WheelAnim = wheel.gameObject.AddComponent<Animator>();
 

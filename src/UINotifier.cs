@@ -15,7 +15,6 @@ public class UINotifier : MonoBehaviour
     Queue<NotifierMessage> messages;
     WaitForSeconds wfs;
     WaitForEndOfFrame wfeof;
-    Coroutine dangerCoroutine;
 
     void Start()
     {
@@ -66,8 +65,8 @@ public class UINotifier : MonoBehaviour
     void PlayerFleet_OnPlayerOutOfMap(bool outOfMap)
     {
         // The countdown of an earlier exit is stopped on return, so it cannot hide a later one.
-        if (outOfMap) dangerCoroutine = StartCoroutine(ShowDangerCoroutine(new NotifierMessage(NotifierType.Danger, "Danger! Return The Field!", string.Empty)));
-        else { if (dangerCoroutine != null) StopCoroutine(dangerCoroutine); HideMessage(dangerMessage); }
+        if (outOfMap) StartCoroutine(ShowDangerCoroutine(new NotifierMessage(NotifierType.Danger, "Danger! Return The Field!", string.Empty)));
+        else { StopCoroutine("ShowDangerCoroutine"); HideMessage(dangerMessage); }
     }
 
     void PlayerFleet_OnPlayerKillFleet(string killerName, string victimName, int acquiredScore, int killerRank, int victimRank, bool isPlayer)

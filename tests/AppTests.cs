@@ -12,12 +12,6 @@ public class AppTests : GameTest
 {
     const string IconKey = "spacerace-icon-spacerace-icon-1";
 
-    string StartReturning()
-    {
-        PlayerPrefs.SetFloat("Best Session Time", 40);
-        return Start();
-    }
-
     [Fact]
     public void SettingsAreKeptForTheNextStart()
     {

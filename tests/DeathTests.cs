@@ -42,8 +42,7 @@ public class DeathTests : GameTest
         Run("click Play", "wait 4");
         var killer = GameManager.instance.afs.fleets.First(f => f.gameObject.activeInHierarchy && f.fh.shipsList.Count > 0);
         int before = killer.score;
-        foreach (var s in Player.fh.shipsList.ToList())
-            BulletSpace.instance.Shoot(s.transform.position, killer.transform, killer.fh, 0);
+        Hit(killer, Player);
         var second = Run("frames 3", "show");
         Assert.True(Player.isDead);
         Assert.Contains(killer.name + " killed you!", second);

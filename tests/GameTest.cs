@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 // The engine stand-in is one static world, so the tests run one at a time.
@@ -24,6 +25,20 @@ public abstract class GameTest : IDisposable
         output.GetStringBuilder().Clear();
         host = new Host(prefs, seed);
         return output.ToString();
+    }
+
+    /// <summary>A returning player (a best time saved) starts on the main canvas.</summary>
+    protected string StartReturning(int seed = 1)
+    {
+        UnityEngine.PlayerPrefs.SetFloat(GameManager.prefsBestSessionTime, 40);
+        return Start(seed);
+    }
+
+    /// <summary>A still bullet of the shooter on every ship of the target, which the next step fires.</summary>
+    protected static void Hit(Fleet shooter, Fleet target)
+    {
+        foreach (var s in target.fh.shipsList.ToList())
+            BulletSpace.instance.Shoot(s.transform.position, shooter.transform, shooter.fh, 0);
     }
 
     protected string Run(params string[] commands)

@@ -12,8 +12,7 @@ public class OfferTests : GameTest
     {
         while (Player.ghostMode) Run("frames 5");
         var killer = GameManager.instance.afs.fleets.First(f => f.gameObject.activeInHierarchy && f.fh.shipsList.Count > 0);
-        foreach (var s in Player.fh.shipsList.ToList())
-            BulletSpace.instance.Shoot(s.transform.position, killer.transform, killer.fh, 0);
+        Hit(killer, Player);
         Run("frames 3");
         Assert.True(Player.isDead);
     }

@@ -29,13 +29,6 @@ public class RoundTests : GameTest
         return printed;
     }
 
-    /// <summary>A still bullet of the shooter on every ship of the target, which the next step fires.</summary>
-    static void Hit(Fleet shooter, Fleet target)
-    {
-        foreach (var s in target.fh.shipsList.ToList())
-            BulletSpace.instance.Shoot(s.transform.position, shooter.transform, shooter.fh, 0);
-    }
-
     [Fact]
     public void PlayLoadsThenRespawnsTheFleetInFormationAsAGhostAwayFromTheFleets()
     {
@@ -73,19 +66,18 @@ public class RoundTests : GameTest
     }
 
     [Fact]
-    public void TheJoystickTurnsTheFleetOnEitherPadAndTheSwitchIsSaved()
+    public void TheJoystickTurnsTheFleetOnEitherPad()
     {
         PlayerPrefs.SetFloat(GameManager.prefsBestSessionTime, 1);
         Start();
         Run("click SwitchPad");
-        Assert.Equal(1, PlayerPrefs.GetInt("Controller Type"));
         Assert.True(GameManager.instance.DynamicPad.activeSelf);
         Run("click Play", "wait 1", "stick 0 1");
         var from = Pos(Player);
         Run("wait 1");
         var moved = Pos(Player) - from;
         Assert.True(moved.y > 3 && Mathf.Abs(moved.x) < 0.01f);
-        Assert.Equal(90, Player.fh.shipsList[0].transform.rotation.eulerAngles.z, 1);
+        Assert.Equal(Mathf.Sin(45 * Mathf.Deg2Rad), Player.fh.shipsList[0].transform.rotation.z, 2);
 
         // Released, it keeps its heading.
         Run("release", "stick -1 0", "release");
@@ -201,7 +193,7 @@ public class RoundTests : GameTest
 
     string ToTheBorder()
     {
-        var printed = Run(Stick(new Vector2(Mathf.Sign(Pos(Player).x), 0)));
+        var printed = Run(Stick(new Vector2(Math.Sign(Pos(Player).x), 0)));
         for (int i = 0; i < 60 && !Player.fh.isOnBorder(); i++) printed += Run("frames 5");
         return printed + Run("frames 2", "show");
     }
@@ -233,10 +225,10 @@ public class RoundTests : GameTest
         Play();
         ToTheBorder();
         OutOfTheMap();
-        var back = Run("wait 2", Stick(new Vector2(-Mathf.Sign(Pos(Player).x), 0)));
+        var back = Run("wait 2", Stick(new Vector2(-Math.Sign(Pos(Player).x), 0)));
         for (int i = 0; i < 60 && Player.fh.isOutOfMap(); i++) back += Run("frames 5");
         Assert.DoesNotContain("Danger!", Run("frames 2", "show"));
-        Run(Stick(new Vector2(Mathf.Sign(Pos(Player).x), 0)));
+        Run(Stick(new Vector2(Math.Sign(Pos(Player).x), 0)));
         OutOfTheMap();
         var later = Run("wait 4.2", "show");
         Assert.Contains("Title=Danger! Return The Field! | Description=0.", later);

@@ -11,13 +11,6 @@ public class SkinTests : GameTest
     static ShipType Type(int i) { return GameManager.instance.ShipStore.shipTypes[i]; }
     static Ship FirstShip() { return PlayerFleet.Instance.fh.shipsList[0]; }
 
-    /// <summary>A returning player (a best time saved) starts on the main canvas.</summary>
-    string StartReturning(int seed = 1)
-    {
-        PlayerPrefs.SetFloat("Best Session Time", 40);
-        return Start(seed);
-    }
-
     [Fact]
     public void SelectedSkinIsSavedAndRidesTheNextRound()
     {

@@ -28,9 +28,9 @@ public class CrossPromotionServer
     // The root URL without a trailing slash, as CrossPromotionConfig.ROOT_URL takes it; set by Start.
     public string RootUrl { get; private set; }
 
-    public CrossPromotionServer(string campaignsPath = null)
+    public CrossPromotionServer()
     {
-        data = JsonNode.Parse(File.ReadAllText(campaignsPath ?? Path.Combine(AppContext.BaseDirectory, "campaigns.json")));
+        data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "campaigns.json")));
     }
 
     // A copy of the actions received so far, oldest first.

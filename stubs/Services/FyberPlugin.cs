@@ -3,7 +3,6 @@ namespace FyberPlugin
 {
     public enum AdStatus
     {
-        Ok,
-        Error
+        Ok
     }
 }

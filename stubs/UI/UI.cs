@@ -58,13 +58,9 @@ namespace UnityEngine.UI
 
     public class RawImage : Graphic { public Texture texture { get; set; } }
 
-    public class Text : Graphic
-    {
-        public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
-    }
+    public class Text : Graphic { public string text { get; set; } = ""; }
 
-    public class Selectable : MonoBehaviour { public bool interactable { get; set; } = true; }
+    public class Selectable : MonoBehaviour { }
 
     public class Button : Selectable
     {

@@ -10,7 +10,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 left => new Vector2(-1, 0);
         public static Vector2 right => new Vector2(1, 0);
         public float sqrMagnitude => x * x + y * y;
         public float magnitude => (float)Math.Sqrt(sqrMagnitude);
@@ -76,15 +75,6 @@ namespace UnityEngine
             double h = z * Mathf.Deg2Rad / 2;
             return new Quaternion(0, 0, (float)Math.Sin(h), (float)Math.Cos(h));
         }
-        public Vector3 eulerAngles
-        {
-            get { float a = (float)(2 * Math.Atan2(z, w)) * Mathf.Rad2Deg; return new Vector3(0, 0, Mathf.Repeat(a, 360)); }
-        }
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            float a = q.eulerAngles.z * Mathf.Deg2Rad, c = (float)Math.Cos(a), s = (float)Math.Sin(a);
-            return new Vector3(c * v.x - s * v.y, s * v.x + c * v.y, v.z);
-        }
     }
 
     [Serializable]
@@ -118,7 +108,6 @@ namespace UnityEngine
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
         public Vector3 ClosestPoint(Vector3 p) => new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
-        public bool Intersects(Bounds o) => min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
     }
 
     public static class Mathf
@@ -131,14 +120,12 @@ namespace UnityEngine
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Log(float f) => (float)Math.Log(f);
         public static float Abs(float f) => Math.Abs(f);
-        public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0, length);
     }
 
     /// <summary>Seedable through InitState, so a host can replay a round.</summary>

@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         /// <summary>Builds the scene again through the host at the end of the frame.</summary>
         public static void LoadScene(int sceneBuildIndex) { Runtime.pendingLoad = Runtime.LoadScene; }
-        public static void LoadScene(string sceneName) { LoadScene(0); }
     }
 }
 

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine's 2D physics: Rigidbody2D, the colliders, trigger enter and exit found by overlap
+// Stand-in of the Unity engine's 2D physics: Rigidbody2D, the circle colliders, trigger enter and exit found by overlap
 // on each fixed step, and Physics2D's overlap queries with a layer mask.
 using System;
 using System.Collections.Generic;
@@ -17,37 +17,18 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         internal Vector2 Center { get { return transform.position; } }
-        internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
-        public Bounds bounds { get { var h = HalfSize; return new Bounds(Center, new Vector3(h.x * 2, h.y * 2, 0)); } }
+        internal virtual float Radius { get { return 0; } }
+        public Bounds bounds { get { return new Bounds(Center, new Vector3(Radius * 2, Radius * 2, 0)); } }
         internal Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>() ?? GetComponentInParent<Rigidbody2D>(); } }
         internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
 
-        internal bool Overlaps(Vector2 point, float radius)
-        {
-            if (this is CircleCollider2D c) return (Center - point).sqrMagnitude <= (c.Radius + radius) * (c.Radius + radius);
-            var closest = (Vector2)bounds.ClosestPoint(point);
-            return (closest - point).sqrMagnitude <= radius * radius;
-        }
-
-        internal bool Overlaps(Collider2D o)
-        {
-            if (o is CircleCollider2D c) return Overlaps(o.Center, c.Radius);
-            if (this is CircleCollider2D) return o.Overlaps(this);
-            return bounds.Intersects(o.bounds);
-        }
+        internal bool Overlaps(Vector2 point, float radius) { return (Center - point).sqrMagnitude <= (Radius + radius) * (Radius + radius); }
     }
 
     public class CircleCollider2D : Collider2D
     {
         public float radius { get; set; } = 0.5f;
-        internal float Radius { get { return radius * Mathf.Max(Mathf.Abs(transform.localScale.x), Mathf.Abs(transform.localScale.y)); } }
-        internal override Vector2 HalfSize { get { return new Vector2(Radius, Radius); } }
-    }
-
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size { get; set; } = new Vector2(1, 1);
-        internal override Vector2 HalfSize { get { return new Vector2(size.x * Mathf.Abs(transform.localScale.x), size.y * Mathf.Abs(transform.localScale.y)) / 2; } }
+        internal override float Radius { get { return radius * Mathf.Max(Mathf.Abs(transform.localScale.x), Mathf.Abs(transform.localScale.y)); } }
     }
 
     public static class Physics2D
@@ -77,7 +58,7 @@ namespace UnityEngine
                     if (a == b || (!a.isTrigger && !b.isTrigger)) continue;
                     var ra = body[a]; var rb = body[b];
                     if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
-                    if (a.Overlaps(b)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
+                    if (a.Overlaps(b.Center, b.Radius)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
             foreach (var p in now.Where(p => !touching.Contains(p)).ToList()) Notify(p, "OnTriggerEnter2D");
             foreach (var p in touching.Where(p => !now.Contains(p)).ToList()) Notify(p, "OnTriggerExit2D");

@@ -1,7 +1,6 @@
 // Stand-in of the Unity engine's rendering side: Camera, renderers, TextMesh, Sprite, Texture2D (real PNG bytes),
 // Material and Animator. Nothing is drawn: the host prints what the objects hold.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -91,16 +90,12 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Keeps the state played and the parameters set, so the host can show them.</summary>
+    /// <summary>Nothing is animated: the calls are accepted.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public string currentState { get; private set; }
-        public void Play(string stateName) { Play(stateName, -1, 0); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0); }
-        public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
-        public void SetFloat(string n, float v) { floats[n] = v; }
-        public void SetBool(string n, bool v) { bools[n] = v; }
+        public void Play(string stateName) { }
+        public void Play(string stateName, int layer, float normalizedTime) { }
+        public void SetFloat(string n, float v) { }
+        public void SetBool(string n, bool v) { }
     }
 }

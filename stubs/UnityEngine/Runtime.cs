@@ -1,5 +1,5 @@
 // Stand-in of the Unity engine's player loop: the life cycle of MonoBehaviours (Awake, OnEnable, Start, FixedUpdate,
-// Update, LateUpdate, OnDisable, OnDestroy and the other messages, found by name as Unity does), coroutines,
+// Update, OnDisable and the other messages, found by name as Unity does), coroutines,
 // Destroy at the end of the frame, Instantiate and scene loading. The host calls LoadScene, Frame and SendMessageToAll.
 using System;
 using System.Collections;
@@ -182,7 +182,7 @@ namespace UnityEngine
             Time.frameCount = 0;
         }
 
-        /// <summary>One frame of dt seconds: Start, FixedUpdate steps with physics, Update, coroutines, LateUpdate,
+        /// <summary>One frame of dt seconds: Start, FixedUpdate steps with physics, Update, coroutines,
         /// end-of-frame coroutines, then the destroys and a requested scene load.</summary>
         public static void Frame(float dt)
         {
@@ -204,7 +204,6 @@ namespace UnityEngine
             Time.deltaTime = dt * Time.timeScale;
             Call("Update");
             StepCoroutines(false);
-            Call("LateUpdate");
             StepCoroutines(true);
             foreach (var o in pendingDestroy.ToList()) DestroyNow(o);
             pendingDestroy.Clear();
@@ -280,11 +279,7 @@ namespace UnityEngine
             }
             else if (o is Component c)
             {
-                if (c is MonoBehaviour b)
-                {
-                    if (b.onEnabled) { b.onEnabled = false; StopCoroutines(b, x => true); Send(b, "OnDisable"); }
-                    if (b.awoken) Send(b, "OnDestroy");
-                }
+                if (c is MonoBehaviour b && b.onEnabled) { b.onEnabled = false; StopCoroutines(b, x => true); Send(b, "OnDisable"); }
                 c.destroyed = true;
                 if (!(c is Transform)) c.gameObject.components.Remove(c);
             }

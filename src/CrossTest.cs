@@ -1,3 +1,4 @@
+using DalraVo.Crosspromotion;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,7 +33,8 @@ public class CrossTest : MonoBehaviour
     {
         SendButton.onClick.AddListener(() =>
         {
-            ResultText.text = "response field";
+            int.TryParse(SessionIdInput.text, out int sessionId);
+            CrossPromotionHandler.Instance.RequestAd(IPInput.text, BundleIdInput.text, OSInput.text, AdvertisementIdInput.text, sessionId, KeyInput.text, SecretInput.text);
         });
     }
 

@@ -146,14 +146,22 @@ public class AppTests : GameTest
     }
 
     [Fact]
-    public void CrossTestPanelLogsTheRequestAndResponseAndSendWritesIt()
+    public void CrossTestPanelSendsTheTypedRequestAndLogsTheResponse()
     {
         StartReturning();
+        Assert.Contains("RESPONSE\ncode : 200", Host.Find<Text>("ResultText").text);
+        string Send(string bundleId, string key) => Run("type IPInput " + new Uri(Host.Server.RootUrl).Authority, "type BundleIdInput " + bundleId,
+            "type OSInput iOS", "type AdvertisementIdInput ad-7", "type SessionIdInput 42", "type KeyInput " + key,
+            "type SecretInput examplecrosspromosecret000000001", "click Send", "wait 1");
+        Assert.Contains("REQUEST from com.example.other -> NO_FILL", Send("com.example.other", "examplecrosspromoapikey000000001"));
+        Assert.False(DalraVo.Crosspromotion.CrossPromotionHandler.Instance.IsAdLoaded());
+        Assert.Contains("REQUEST from com.example.fleetbattle -> FILL", Send("com.example.fleetbattle", "examplecrosspromoapikey000000001"));
+        Assert.True(DalraVo.Crosspromotion.CrossPromotionHandler.Instance.IsAdLoaded());
         var log = Host.Find<Text>("ResultText").text;
-        Assert.Contains("REQUEST\n{", log);
-        Assert.Contains("RESPONSE\ncode : 200", log);
-        Run("click Send");
-        Assert.Equal("response field", Host.Find<Text>("ResultText").text);
+        foreach (var v in new[] { "\"platform\": \"iOS\"", "\"advertising_id\": \"ad-7\"", "\"bundle_id\": \"com.example.fleetbattle\"", "\"session_id\": 42", "RESPONSE\ncode : 200" })
+            Assert.Contains(v, log);
+        Send("com.example.fleetbattle", "wrongkey");
+        Assert.Contains("RESPONSE\ncode : 401", Host.Find<Text>("ResultText").text);
     }
 
     [Fact]

@@ -159,7 +159,16 @@ namespace DalraVo.Crosspromotion
             result = null;
 
             StopAllCoroutines();
-            StartCoroutine(DataFromServer(requestTimeout));
+            StartCoroutine(DataFromServer(requestTimeout, requestAction, REQUEST_URL + API_KEY, API_SECRET));
+        }
+        // The test panel's REQUEST: its typed values in place of the configured ones.
+        public void RequestAd(string ip, string bundleId, string os, string adId, int sessionId, string key, string secret)
+        {
+            CrossPromotionActionMeta meta = new CrossPromotionActionMeta(SystemInfo.deviceUniqueIdentifier, os, adId, bundleId, sessionId, SDK_VERSION, SystemInfo.operatingSystem
+                            , SystemInfo.deviceModel, GetConnetionType(), Application.version, config.BUILD, Application.unityVersion, GetUTCTimeAsMilliseconds());
+
+            StopAllCoroutines();
+            StartCoroutine(DataFromServer(requestTimeout, new CrossPromotionRequestAction("REQUEST", meta, requestAction.placement), "http://" + ip + "/api/v1/ad?api_key=" + key, secret));
         }
         public bool IsAdLoaded()
         {
@@ -185,7 +194,7 @@ namespace DalraVo.Crosspromotion
 
             return null;
         }
-        private IEnumerator DataFromServer(int timeOut)
+        private IEnumerator DataFromServer(int timeOut, CrossPromotionRequestAction action, string url, string secret)
         {
             if (advertisingId == null)
             {
@@ -204,12 +213,12 @@ namespace DalraVo.Crosspromotion
                             , GetUTCTimeAsMilliseconds()
                         );
 
-            string data = JsonUtility.ToJson(requestAction, true);
+            string data = JsonUtility.ToJson(action, true);
             if (CrossTest.instance != null) CrossTest.instance.AddRequest(data);
-            string dataString = "{\"data\":\"" + DalraVoSecurity.EncryptStringAES(data, API_SECRET) + "\"}";
+            string dataString = "{\"data\":\"" + DalraVoSecurity.EncryptStringAES(data, secret) + "\"}";
             byte[] dataBytes = Encoding.UTF8.GetBytes(dataString);
 
-            UnityWebRequest request = new UnityWebRequest(REQUEST_URL + API_KEY, "POST");
+            UnityWebRequest request = new UnityWebRequest(url, "POST");
             request.uploadHandler = (UploadHandler)new UploadHandlerRaw(dataBytes);
             request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
             request.SetRequestHeader("Content-Type", "application/json");
@@ -228,7 +237,7 @@ namespace DalraVo.Crosspromotion
                 try
                 {
                     Data responseObj = JsonUtility.FromJson<Data>(request.downloadHandler.text);
-                    decryptedData = DalraVoSecurity.DecryptStringAES(responseObj.data, API_SECRET);
+                    decryptedData = DalraVoSecurity.DecryptStringAES(responseObj.data, secret);
 
                     response = JsonUtility.FromJson<CrossPromotionResponse>(decryptedData);
                     isFill = response.status.Equals("FILL");

@@ -38,7 +38,7 @@ public class SkinsScreen : UIScreen
             UICanvasController.instance.OpenCongratsCanvas();
         }
 
-        // Marks the skin screen as seen only once; nothing here clears the flag again.
+        // Marks the skin screen as open; OnDisable clears the mark when the screen is hidden.
         if (!Utils.SkinMenuCheck && !Utils.instance.UIScreensEnableCheck[Utils.UIScreens.SkinScreen])
         {
             Utils.instance.UIScreensEnableCheck[Utils.UIScreens.SkinScreen] = true;
@@ -64,7 +64,7 @@ public class SkinsScreen : UIScreen
     protected override void OnDisable()
     {
         base.OnDisable();
-
+        Utils.instance.UIScreensEnableCheck[Utils.UIScreens.SkinScreen] = false;
     }
 
     void AdManager_OnRewardedAdRemoved()

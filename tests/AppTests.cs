@@ -56,13 +56,19 @@ public class AppTests : GameTest
     }
 
     [Fact]
-    public void LeavingOnTheSkinsScreenHidesTheNewBanners()
+    public void OnlyLeavingOnTheSkinsScreenHidesTheNewBanners()
     {
-        StartReturning();
-        Assert.True(SkinCollection.Instance.skinItems[9].NewBanner.activeSelf);
-        Run("click Skins", "frames 2", "pause");
+        bool NewShown() => SkinCollection.Instance.skinItems[9].NewBanner.activeSelf;
         Start();
-        Assert.False(SkinCollection.Instance.skinItems[9].NewBanner.activeSelf);
+        Run("pause", "quit");
+        StartReturning();
+        Assert.True(NewShown());
+        Run("click Skins", "frames 2", "click SkinClose", "frames 2", "pause", "quit");
+        Start();
+        Assert.True(NewShown());
+        Run("click Skins", "frames 2", "quit");
+        Start();
+        Assert.False(NewShown());
     }
 
     [Fact]

@@ -91,5 +91,10 @@ public class CongratsScreen : UIScreen
 
     public void ShareOnFacebook()
     {
+        // Nothing is shared until a skin texture has been shown.
+        if (skinImage.texture != null)
+        {
+            UM_ShareUtility.FacebookShare("Hey! Check out #shootersio. I've got a new skin! http://www.game.example", (Texture2D)skinImage.texture);
+        }
     }
 }

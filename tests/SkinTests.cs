@@ -60,9 +60,12 @@ public class SkinTests : GameTest
 
         var congrats = UICanvasController.instance.congratsCanvas.GetComponent<CongratsScreen>();
         var shown = new[] { congrats.skinImage.texture.name }.ToList();
-        Assert.Contains("Share on Twitter", Run("click CongratsTwitter"));
+        string Shared(string on) => "Share on " + on + ": Hey! Check out #shootersio. I've got a new skin! http://www.game.example with image " + shown.Last();
+        Assert.Contains(Shared("Twitter"), Run("click CongratsTwitter"));
+        Assert.Contains(Shared("Facebook"), Run("click CongratsFacebook"));
         for (int i = 1; i < names.Length; i++) { Run("click CongratsClose"); shown.Add(congrats.skinImage.texture.name); }
         Assert.Equal(names.OrderBy(n => n), shown.OrderBy(n => n));
+        Assert.Contains(Shared("Facebook"), Run("click CongratsFacebook"));
         Run("click CongratsClose");
         Assert.Equal(UICanvasType.Main, UICanvasController.instance.CurrentCanvasType);
     }

@@ -10,6 +10,11 @@ public static class UM_ShareUtility
 
     public static void TwitterShare(string text, Texture2D image)
     {
-        Debug.Log("Share on Twitter: " + text + (image != null ? " with image " + image.width + "x" + image.height : ""));
+        Debug.Log("Share on Twitter: " + text + (image != null ? " with image " + image.name : ""));
+    }
+
+    public static void FacebookShare(string text, Texture2D image)
+    {
+        Debug.Log("Share on Facebook: " + text + (image != null ? " with image " + image.name : ""));
     }
 }

@@ -63,8 +63,11 @@ public class Host
                 var input = Find<InputField>(arg);
                 if (input != null) { input.text = rest; input.onEndEdit.Invoke(rest); } else Console.WriteLine("no active input " + arg);
                 break;
-            case "stick": Stick(new Vector2(float.Parse(arg, CultureInfo.InvariantCulture), float.Parse(rest, CultureInfo.InvariantCulture))); break;
-            case "release": Release(); break;
+            case "stick":
+                var axes = new Vector2(float.Parse(arg, CultureInfo.InvariantCulture), float.Parse(rest, CultureInfo.InvariantCulture));
+                Runtime.pendingInput += () => Stick(axes);
+                break;
+            case "release": Runtime.pendingInput += Release; break;
             case "ads": AdManager.nextAd = arg; Console.WriteLine("next ad: " + arg); break;
             case "net": Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
             case "banner": GameManager.instance.playerFleet.IsBannerAdPlaced(int.Parse(arg)); break;

@@ -72,7 +72,7 @@ public class RoundTests : GameTest
         Start();
         Run("click SwitchPad");
         Assert.True(GameManager.instance.DynamicPad.activeSelf);
-        Run("click Play", "wait 1", "stick 0 1");
+        Run("click Play", "wait 1", "stick 0 1", "frames 1");
         var from = Pos(Player);
         Run("wait 1");
         var moved = Pos(Player) - from;
@@ -80,11 +80,18 @@ public class RoundTests : GameTest
         Assert.Equal(Mathf.Sin(45 * Mathf.Deg2Rad), Player.fh.shipsList[0].transform.rotation.z, 2);
 
         // Released, it keeps its heading.
-        Run("release", "stick -1 0", "release");
+        Run("release", "stick -1 0", "release", "frames 1");
         from = Pos(Player);
         Run("wait 1");
         moved = Pos(Player) - from;
         Assert.True(moved.x < -3 && Mathf.Abs(moved.y) < 0.01f);
+
+        // Once its time has come, a turn of more than FormationRandomAngle re-shuffles the formation; a smaller one doesn't.
+        float stamp = Player.fh.randomTimeStamp;
+        Run("wait 2", "stick -1 0.5", "frames 1");
+        Assert.Equal(stamp, Player.fh.randomTimeStamp);
+        Run("stick 0 -1", "frames 1");
+        Assert.Equal(Time.time + Values.instance.FormationRandomRate, Player.fh.randomTimeStamp);
     }
 
     [Fact]

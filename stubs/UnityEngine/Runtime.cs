@@ -69,6 +69,10 @@ namespace UnityEngine
         static double frameClock, fixedClock;
         internal static Action pendingLoad;
 
+        /// <summary>The host's input for the next frame, delivered after its fixed steps and before Update, as Unity's
+        /// event system delivers a drag.</summary>
+        public static Action pendingInput;
+
         /// <summary>The host's scene, built again by SceneManager.LoadScene.</summary>
         public static Action sceneBuilder;
 
@@ -86,6 +90,7 @@ namespace UnityEngine
             foreach (var g in objects.ToList()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
             objects.RemoveAll(g => g.destroyed);
             coroutines.Clear();
+            pendingInput = null;
             loading = true;
             try { sceneBuilder(); }
             finally { loading = false; }
@@ -182,7 +187,7 @@ namespace UnityEngine
             Time.frameCount = 0;
         }
 
-        /// <summary>One frame of dt seconds: Start, FixedUpdate steps with physics, Update, coroutines,
+        /// <summary>One frame of dt seconds: Start, FixedUpdate steps with physics, the host's input, Update, coroutines,
         /// end-of-frame coroutines, then the destroys and a requested scene load.</summary>
         public static void Frame(float dt)
         {
@@ -202,6 +207,9 @@ namespace UnityEngine
             }
             Time.time = (float)frameClock;
             Time.deltaTime = dt * Time.timeScale;
+            var input = pendingInput;
+            pendingInput = null;
+            input?.Invoke();
             Call("Update");
             StepCoroutines(false);
             StepCoroutines(true);

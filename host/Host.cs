@@ -18,7 +18,12 @@ public class Host
     /// <summary>Starts the replacement cross-promotion server once, points PlayerPrefs at prefsPath and builds the scene.</summary>
     public Host(string prefsPath, int seed = 1)
     {
-        if (server == null) { server = new CrossPromotionServer(); server.Start(); }
+        if (server == null)
+        {
+            server = new CrossPromotionServer();
+            server.Start();
+            MimeMex.UIEventManager.OnDirectionButtonClick += direction => Console.WriteLine("direction " + direction);
+        }
         Scene.crossPromotionUrl = server.RootUrl;
         PlayerPrefs.path = prefsPath;
         UnityEngine.Random.InitState(seed);
@@ -131,5 +136,14 @@ public class Host
                 p.name, (Vector2)p.fh.transform.position, p.fh.shipsList.Count, p.HowManyShipsICanGet(), p.score, p.killCount, p.rankNo, p.ghostMode ? " ghost" : ""));
         var fleets = Active.Select(g => g.GetComponent<Fleet>()).Where(f => f != null && (!(f is PlayerFleet pf) || !pf.isDead)).OrderBy(f => f.rankNo).Take(5);
         Console.WriteLine("ranking: " + string.Join(", ", fleets.Select(f => f.rankNo + "." + f.name + " " + f.score)));
+        // What the code slides or moves: the screenshot and cross-promotion buttons, and the game canvas's banner layout.
+        var moved = new List<Transform> { GameManager.instance.screenshotButton, Runtime.SceneObjects.First(g => g.name == "CrossPromo").transform };
+        if (ui.CurrentCanvasType == UICanvasType.Game)
+        {
+            var n = p.notifier.GetComponent<UINotifier>();
+            moved.AddRange(new[] { p.autoShootToggle.transform, p.autoAddToggle.transform, p.coolDownBar.transform,
+                n.normalMessage.title.transform.parent, n.warningMessage.title.transform.parent, n.dangerMessage.title.transform.parent });
+        }
+        Console.WriteLine("positions: " + string.Join(", ", moved.Select(r => r.name + " " + ((RectTransform)r).anchoredPosition)));
     }
 }

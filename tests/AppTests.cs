@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using DalraVo.Security;
@@ -133,16 +132,9 @@ public class AppTests : GameTest
     [Fact]
     public void DirectionClicksAreRaised()
     {
-        var got = new List<int>();
-        MimeMex.UIEventManager.DirectionButtonClickEvent record = d => got.Add(d);
-        MimeMex.UIEventManager.OnDirectionButtonClick += record;
-        try
-        {
-            StartReturning();
-            Run(new[] { "click Play", "wait 1" }.Concat(Enumerable.Range(0, 6).Select(i => "click Direction" + i)).ToArray());
-            Assert.Equal(Enumerable.Range(0, 6), got);
-        }
-        finally { MimeMex.UIEventManager.OnDirectionButtonClick -= record; }
+        StartReturning();
+        var printed = Run(new[] { "click Play", "wait 1" }.Concat(Enumerable.Range(0, 6).Select(i => "click Direction" + i)).ToArray());
+        Assert.Equal(Enumerable.Range(0, 6).Select(i => "direction " + i), printed.Split('\n').Where(l => l.StartsWith("direction ")));
     }
 
     [Fact]

@@ -148,17 +148,12 @@ public class OfferTests : GameTest
     {
         Start();
         Run("click Play", "wait 1");
-        var toggle = Player.autoShootToggle.GetComponent<RectTransform>();
         var notifier = Player.notifier.GetComponent<UINotifier>();
-        Run("banner 1");
-        Assert.Equal(-172.5f, toggle.anchoredPosition.y);
-        Assert.Equal(-132.5f, Player.coolDownBar.GetComponent<RectTransform>().anchoredPosition.y);
+        Assert.Contains("AutoShoot (0.0, -172.5), AutoAdd (0.0, -172.5), CoolDown (0.0, -132.5), NormalMessage (0.0, -85.0), WarningMessage (0.0, -705.0), DangerMessage (0.0, -705.0)", Run("banner 1", "show"));
         Assert.Equal(35, notifier.normalMessage.title.fontSize);
-        Assert.Equal(-705, notifier.warningMessage.title.transform.parent.GetComponent<RectTransform>().anchoredPosition.y);
-        Run("banner 0");
-        Assert.Equal(-70, toggle.anchoredPosition.y);
-        Assert.Equal(-30, Player.coolDownBar.GetComponent<RectTransform>().anchoredPosition.y);
+        var plain = Run("banner 0", "show");
+        Assert.Contains("AutoShoot (0.0, -70.0), AutoAdd (0.0, -70.0), CoolDown (0.0, -30.0), NormalMessage (0.0, 0.0), WarningMessage (0.0, 0.0), DangerMessage (0.0, 0.0)", plain);
         Assert.Equal(48, notifier.normalMessage.title.fontSize);
-        Assert.Equal(0, notifier.warningMessage.title.transform.parent.GetComponent<RectTransform>().anchoredPosition.y);
+        Assert.Equal(plain, Run("banner 2", "show"));
     }
 }

@@ -161,14 +161,14 @@ namespace DalraVo.Crosspromotion
             StopAllCoroutines();
             StartCoroutine(DataFromServer(requestTimeout, requestAction, REQUEST_URL + API_KEY, API_SECRET));
         }
-        // The test panel's REQUEST: its typed values in place of the configured ones.
+        // The test panel's REQUEST: its typed values in place of the configured ones, on REQUEST_URL's path at the typed address.
         public void RequestAd(string ip, string bundleId, string os, string adId, int sessionId, string key, string secret)
         {
             CrossPromotionActionMeta meta = new CrossPromotionActionMeta(SystemInfo.deviceUniqueIdentifier, os, adId, bundleId, sessionId, SDK_VERSION, SystemInfo.operatingSystem
                             , SystemInfo.deviceModel, GetConnetionType(), Application.version, config.BUILD, Application.unityVersion, GetUTCTimeAsMilliseconds());
 
             StopAllCoroutines();
-            StartCoroutine(DataFromServer(requestTimeout, new CrossPromotionRequestAction("REQUEST", meta, requestAction.placement), "http://" + ip + "/api/v1/ad?api_key=" + key, secret));
+            StartCoroutine(DataFromServer(requestTimeout, new CrossPromotionRequestAction("REQUEST", meta, requestAction.placement), "http://" + ip + REQUEST_URL.Substring(ROOT_URL.Length) + key, secret));
         }
         public bool IsAdLoaded()
         {

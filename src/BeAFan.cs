@@ -127,6 +127,11 @@ public class BeAFan : MonoBehaviour
         else
             subscribeUsYoutube.gameObject.SetActive(true);
     }
+
+    void OnDestroy()
+    {
+        ShareableSkinItem.isOpen -= ShareableSkinOpened;
+    }
     
     /// <summary>
     /// Hides all four buttons, then shows at most one. Returns to the stored platform's successor

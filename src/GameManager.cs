@@ -343,6 +343,7 @@ public class GameManager : MonoBehaviour
     #endregion
     public List<Color> colorList = new List<Color>();
     WaitForSeconds wfbm;
+    Coroutine buttonMove;
     WaitForEndOfFrame wfef = new WaitForEndOfFrame();
     Vector2 purgeCenter;
     #region Prefs
@@ -567,7 +568,8 @@ public class GameManager : MonoBehaviour
     public void PlayerDeath()
     {
         isPlayerDead = true;
-        // Snaps the button back to its resting spot without animation.
+        // Snaps the button back to its resting spot without animation, and drops a slide still waiting.
+        if (buttonMove != null) StopCoroutine(buttonMove);
         screenshotButton.anchoredPosition = starting;
         if(OnGameEnd != null) OnGameEnd();
     }
@@ -578,7 +580,7 @@ public class GameManager : MonoBehaviour
         screenShotTaken = false;
         screenshotButton.anchoredPosition = starting;
         // After wfbm elapses, the button slides to ending over 0.3 seconds.
-        StartCoroutine(WaitForButtonMove(ending, 0.3f));
+        buttonMove = StartCoroutine(WaitForButtonMove(ending, 0.3f));
         if(OnGameStart != null) OnGameStart();
     }
     

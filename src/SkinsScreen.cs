@@ -97,8 +97,8 @@ public class SkinsScreen : UIScreen
     void Handle_StartBiggerButtonClick()
     {
         AnalyticManager.SendEvent(AnalyticManager.StartBiggerButtonClickedSkinMenu);
-        // Starting the game is left to AdManager_OnIncentivizedAdWatched, which does so only for a
-        // finished BigButton ad.
+        // Starting the game is left to PlayerFleet's AdManager_OnIncentivizedAdWatched, which
+        // respawns bigger only for a finished BigButton ad.
         AdManager.Instance.RequestRewardedAd();
         AdManager.Instance.ShowRewardedAd(AdManager.RewardedAdFrom.BigButton);
         startBiggerPanel.SetActive(false);

@@ -31,6 +31,8 @@ public class UINotifier : MonoBehaviour
         PlayerFleet.OnPlayerOutOfMap += PlayerFleet_OnPlayerOutOfMap;
         PlayerFleet.OnPlayerOnBorder += PlayerFleet_OnPlayerOnBorder;
         UIScreenController.OnScreenChanged += UIScreenController_OnScreenChanged;
+        // Hiding the notifier stops its coroutine, so messages still queued are shown on its return.
+        if (messages != null && messages.Count > 0) StartCoroutine("ShowMessageCoroutine");
     }
 
     void UIScreenController_OnScreenChanged(UIScreenType current, UIScreenType previous)
@@ -64,8 +66,9 @@ public class UINotifier : MonoBehaviour
 
     void PlayerFleet_OnPlayerOutOfMap(bool outOfMap)
     {
-        // The countdown of an earlier exit is stopped on return, so it cannot hide a later one.
-        if (outOfMap) StartCoroutine(ShowDangerCoroutine(new NotifierMessage(NotifierType.Danger, "Danger! Return The Field!", string.Empty)));
+        // Started by name, so the name stops it: the countdown of an earlier exit is stopped on
+        // return, and cannot hide a later one.
+        if (outOfMap) StartCoroutine("ShowDangerCoroutine", new NotifierMessage(NotifierType.Danger, "Danger! Return The Field!", string.Empty));
         else { StopCoroutine("ShowDangerCoroutine"); HideMessage(dangerMessage); }
     }
 
@@ -90,21 +93,22 @@ public class UINotifier : MonoBehaviour
         {
             messages.Enqueue(new NotifierMessage(NotifierType.Message, string.Empty, killerName + " killed you!"));
         }
-        // A count of one means the queue was empty just before this enqueue.
+        // A count of one means the queue was empty just before this enqueue, so no message is up.
         if (messages.Count == 1)
         {
-            StartCoroutine(ShowMessageCoroutine());
+            StartCoroutine("ShowMessageCoroutine");
         }
     }
 
     IEnumerator ShowMessageCoroutine()
     {
-        // Each message stays visible for MessageTimer seconds before the next one is dequeued.
+        // Each message stays visible for MessageTimer seconds, and stays queued until it is hidden.
         while (messages.Count > 0)
         {
-            ShowMessage(normalMessage, messages.Dequeue());
+            ShowMessage(normalMessage, messages.Peek());
             yield return wfs;
             HideMessage(normalMessage);
+            messages.Dequeue();
         }
     }
     IEnumerator ShowDangerCoroutine(NotifierMessage message)

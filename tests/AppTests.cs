@@ -127,6 +127,10 @@ public class AppTests : GameTest
         Assert.NotSame(before, GameManager.instance);
         Assert.Contains("canvas: Main", reload);
         Assert.DoesNotContain("Exception", reload);
+        // The fan buttons of the scene torn down take no part: a social skin opened on the skins page
+        // moves the rotation once.
+        Assert.DoesNotContain("Exception", Run("click Skins", "frames 2", "click Open11", "wait 1"));
+        Assert.Equal("Instagram", PlayerPrefs.GetString("CurrentButton"));
     }
 
     [Fact]

@@ -196,6 +196,21 @@ public class RoundTests : GameTest
         Assert.Equal(30 + 5 * gain, Player.score);
         Assert.Equal(1, Player.rankNo);
         Assert.Contains("Rank1=1. Tester  " + Player.score, shown);
+
+        // A message that comes while that one is up waits for it, then stays up for its own time.
+        Player.ghostModeTimer = 0;
+        Run("wait 1");
+        var killer = GameManager.instance.afs.fleets.First(f => f != target);
+        Hit(killer, Player);
+        Assert.Contains("Title=You killed " + name + "!", Run("frames 3", "show"));
+        Assert.Contains(killer.name + " killed you!", Run("wait 1.2", "show"));
+
+        // Cut off by the menu, it is shown out in the next round, and the kills after it are told.
+        Run("wait 2.1");
+        for (int i = 0; i < 20 && UICanvasController.instance.CurrentCanvasType == UICanvasType.Congrats; i++) Run("click CongratsClose", "frames 2");
+        Run("click Play", "wait 1");
+        Hit(Player, GameManager.instance.afs.fleets.First(f => !f.isSleeping));
+        Assert.Contains("Title=You killed", Run("frames 3", "wait 2.2", "show"));
     }
 
     string ToTheBorder()

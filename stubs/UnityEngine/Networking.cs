@@ -38,6 +38,8 @@ namespace UnityEngine.Networking
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public void SetRequestHeader(string name, string value) { headers[name] = value; }
+        /// <summary>Nothing native is held here: the handlers are let go.</summary>
+        public void Dispose() { uploadHandler = null; downloadHandler = null; }
 
         public UnityWebRequestAsyncOperation Send()
         {
@@ -72,6 +74,7 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
         public override bool keepWaiting { get { return false; } }
+        public void Dispose() { bytes = null; }
 
         public WWW(string url)
         {

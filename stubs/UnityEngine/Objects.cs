@@ -117,11 +117,13 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
+
     public class Component : Object
     {
         [NonSerialized] GameObject owner;
         internal void Attach(GameObject go) { owner = go; }
-        public GameObject gameObject { get { return owner; } }
+        public GameObject gameObject { get { if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return owner; } }
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
@@ -149,7 +151,14 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, onEnabled, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
-        public void StopCoroutine(string methodName) { Runtime.StopCoroutines(this, c => c.name == methodName); }
+        /// <summary>By name, as Unity does: the method is found on this behaviour, and only coroutines started by name stop by name.</summary>
+        public Coroutine StartCoroutine(string methodName, object value = null)
+        {
+            var method = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            return Runtime.StartCoroutine(this, (IEnumerator)method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value }), true);
+        }
+        public void StopCoroutine(string methodName) { Runtime.StopCoroutines(this, c => c.byName && c.name == methodName); }
+        public void StopCoroutine(Coroutine routine) { Runtime.StopCoroutines(this, c => c == routine); }
         public void StopAllCoroutines() { Runtime.StopCoroutines(this, c => true); }
     }
 

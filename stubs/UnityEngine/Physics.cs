@@ -67,8 +67,8 @@ namespace UnityEngine
 
         static void Notify((Collider2D a, Collider2D b) p, string message)
         {
-            foreach (var m in p.a.gameObject.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Runtime.Send(m, message, p.b);
-            foreach (var m in p.b.gameObject.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Runtime.Send(m, message, p.a);
+            if (!p.a.destroyed) foreach (var m in p.a.gameObject.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Runtime.Send(m, message, p.b);
+            if (!p.b.destroyed) foreach (var m in p.b.gameObject.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Runtime.Send(m, message, p.a);
         }
     }
 }

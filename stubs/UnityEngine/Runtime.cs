@@ -1,5 +1,5 @@
 // Stand-in of the Unity engine's player loop: the life cycle of MonoBehaviours (Awake, OnEnable, Start, FixedUpdate,
-// Update, OnDisable and the other messages, found by name as Unity does), coroutines,
+// Update, OnDisable, OnDestroy and the other messages, found by name as Unity does), coroutines,
 // Destroy at the end of the frame, Instantiate and scene loading. The host calls LoadScene, Frame and SendMessageToAll.
 using System;
 using System.Collections;
@@ -37,6 +37,7 @@ namespace UnityEngine
         internal float resumeTime;
         internal int frameYielded;
         internal bool done;
+        internal bool byName;
     }
 
     public static class Time
@@ -222,7 +223,7 @@ namespace UnityEngine
         }
 
         #region Coroutines
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, bool byName = false)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
@@ -230,7 +231,7 @@ namespace UnityEngine
                 return null;
             }
             string typeName = routine.GetType().Name;
-            var co = new Coroutine { owner = owner, routine = routine, name = typeName.StartsWith("<") ? typeName.Substring(1, typeName.IndexOf('>') - 1) : typeName };
+            var co = new Coroutine { owner = owner, routine = routine, name = typeName.StartsWith("<") ? typeName.Substring(1, typeName.IndexOf('>') - 1) : typeName, byName = byName };
             coroutines.Add(co);
             Advance(co);
             return co;
@@ -287,9 +288,13 @@ namespace UnityEngine
             }
             else if (o is Component c)
             {
-                if (c is MonoBehaviour b && b.onEnabled) { b.onEnabled = false; StopCoroutines(b, x => true); Send(b, "OnDisable"); }
-                c.destroyed = true;
+                if (c is MonoBehaviour b)
+                {
+                    if (b.onEnabled) { b.onEnabled = false; StopCoroutines(b, x => true); Send(b, "OnDisable"); }
+                    if (b.awoken) Send(b, "OnDestroy");
+                }
                 if (!(c is Transform)) c.gameObject.components.Remove(c);
+                c.destroyed = true;
             }
             else o.destroyed = true;
         }

@@ -67,7 +67,8 @@ namespace DalraVo.Crosspromotion
 
         private void Start()
         {
-            button.onClick.AddListener(CrossPromotionHandler.Instance.ShowStorePage);
+            // The handler is looked up on each click, since it may not exist yet when this starts.
+            button.onClick.AddListener(() => CrossPromotionHandler.Instance.ShowStorePage());
         }
 
         private void CrossPromotionHandler_OnCrossPromotionSuccess(Texture2D resultTexture)

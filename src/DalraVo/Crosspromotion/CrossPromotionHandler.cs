@@ -60,6 +60,7 @@ namespace DalraVo.Crosspromotion
             else
             {
                 Destroy(gameObject);
+                return;
             }
 
             advertisingId = null;
@@ -68,12 +69,11 @@ namespace DalraVo.Crosspromotion
 
             runtimePlatform = Application.platform.ToString();
 
-            runtimePlatform = RuntimePlatform.Android.ToString();
-
             Initialize();
 
             // This statement should be placed after variable definitions
-            Application.RequestAdvertisingIdentifierAsync(HandleAdvertisingIdentifierCallback);
+            // Where it is unsupported the callback never comes, so the requests go out without one.
+            if (!Application.RequestAdvertisingIdentifierAsync(HandleAdvertisingIdentifierCallback)) HandleAdvertisingIdentifierCallback(string.Empty, false, string.Empty);
         }
 
         private void OnEnable()
@@ -84,7 +84,7 @@ namespace DalraVo.Crosspromotion
         private void OnDisable()
         {
             Utils.OnSessionCountChanged -= Handle_OnSessionCountChanged;
-            result = null;
+            if (instance == this) result = null;
         }
 
         private void Handle_OnSessionCountChanged()
@@ -159,6 +159,7 @@ namespace DalraVo.Crosspromotion
             result = null;
 
             StopAllCoroutines();
+            clickSending = false;
             StartCoroutine(DataFromServer(requestTimeout, requestAction, REQUEST_URL + API_KEY, API_SECRET));
         }
         // The test panel's REQUEST: its typed values in place of the configured ones, on REQUEST_URL's path at the typed address.
@@ -168,6 +169,7 @@ namespace DalraVo.Crosspromotion
                             , SystemInfo.deviceModel, GetConnetionType(), Application.version, config.BUILD, Application.unityVersion, GetUTCTimeAsMilliseconds());
 
             StopAllCoroutines();
+            clickSending = false;
             StartCoroutine(DataFromServer(requestTimeout, new CrossPromotionRequestAction("REQUEST", meta, requestAction.placement), "http://" + ip + REQUEST_URL.Substring(ROOT_URL.Length) + key, secret));
         }
         public bool IsAdLoaded()
@@ -302,6 +304,7 @@ namespace DalraVo.Crosspromotion
             {
                 Debug.Log(string.Format("unknown response -> code : {0} - text : {1}", request.responseCode, string.IsNullOrEmpty(request.downloadHandler.text) ? request.error : request.downloadHandler.text));
             }
+            request.Dispose();
         }
 
         private IEnumerator DownloadImageOrLoadFromCache(string url, string campaingId, string campaignVersion, Action<Texture2D> callback)
@@ -322,6 +325,8 @@ namespace DalraVo.Crosspromotion
             }
             else
             {
+                // Not needed here: the download brings a texture of its own.
+                Destroy(texture);
                 WWW www = new WWW(url);
                 yield return www;
 
@@ -336,6 +341,7 @@ namespace DalraVo.Crosspromotion
                     Debug.Log(www.error);
                     callback(null);
                 }
+                www.Dispose();
             }
         }
 
@@ -406,6 +412,7 @@ namespace DalraVo.Crosspromotion
                     {
                         Application.OpenURL(url);
                     }
+                    request.Dispose();
                 }
 
                 clickSending = false;

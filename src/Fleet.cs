@@ -80,6 +80,8 @@ public abstract class Fleet : MonoBehaviour
         score += Values.instance.ShipScoreValue;
         UpdateScoreText();
 
+        // Pending ships only grow while current plus pending stays under the cap. With a cap of
+        // 50, 45 ships and 4 pending make 49, so one more is queued; at 50 none is.
         if (fh.shipsList.Count + HowManyShipsICanGet() < Values.instance.MaxShipCountInAFleet)
         {
             tempCounter += 1;

@@ -153,20 +153,7 @@ public class PlayerFleet : Fleet
     public override void IncreaseCounter()
     {
         shipsDestroyedInThisSession++;
-        score += Values.instance.ShipScoreValue;
-        UpdateScoreText();
-
-        // Pending ships only grow while current plus pending stays under the cap. With a cap of
-        // 50, 45 ships and 4 pending make 49, so one more is queued; at 50 none is.
-        if (fh.shipsList.Count + HowManyShipsICanGet() < Values.instance.MaxShipCountInAFleet)
-        {
-            tempCounter += 1;
-        }
-
-        if (AutoAddShips)
-        {
-            AddShipsFromCounter(SkinIndexx);
-        }
+        base.IncreaseCounter();
 
         shipsToBeAddedText.text = HowManyShipsICanGet().ToString();
         // string.Format has no placeholders here, so the label is simply "+" followed by the

@@ -37,8 +37,7 @@ public class CongratsScreen : UIScreen
                     SkinContainer[i].sprite = GameManager.Instance.ShipStore.shipTypes[SkinCollection.Instance.IndexList[0]].Texture2Sprite;
                 else
                 {
-                    Sprite tempForNext = SkinContainer[0].sprite;
-                    SkinContainer[i].sprite = tempForNext;
+                    SkinContainer[i].sprite = SkinContainer[0].sprite;
                 }
             }
             skinImage.texture = GameManager.Instance.ShipStore.shipTypes[SkinCollection.Instance.IndexList[0]].shareableShip;
@@ -65,8 +64,7 @@ public class CongratsScreen : UIScreen
                     SkinContainer[i].sprite = GameManager.Instance.ShipStore.shipTypes[SkinCollection.Instance.IndexList[0]].Texture2Sprite;
                 else
                 {
-                    Sprite tempForNext = SkinContainer[0].sprite;
-                    SkinContainer[i].sprite = tempForNext;
+                    SkinContainer[i].sprite = SkinContainer[0].sprite;
                 }
             }
             skinImage.texture = GameManager.Instance.ShipStore.shipTypes[SkinCollection.Instance.IndexList[0]].shareableShip;

@@ -115,7 +115,7 @@ public class FormationHandler : MonoBehaviour {
 		shipBasePosition = (Vector2)transform.position;
 		for(int i=0; i<shipsList.Count; i++){
 			
-			shipToBeArranged = shipsList[i] as Ship;
+			shipToBeArranged = shipsList[i];
 			
             targetPositionTemp = localPositions[i].localPosition+localPositions[i].randomFactor;
 

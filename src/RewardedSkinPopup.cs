@@ -196,7 +196,7 @@ public class RewardedSkinPopup : MonoBehaviour {
         {            
             // Hides or shows only direct siblings whose names lack "Popup", so the popup itself
             // and other popups stay untouched.
-            if (!child.gameObject.name.Contains("Popup") && child.gameObject.transform.parent == transform.parent)
+            if (!child.gameObject.name.Contains("Popup") && child.parent == transform.parent)
                 child.gameObject.SetActive(!_open);
         }
     }

@@ -66,7 +66,7 @@ public class ShipSpace : MonoBehaviour
             }
             else
             {
-                Destroy(ship.gameObject.gameObject);
+                Destroy(ship.gameObject);
             }
         }
     }

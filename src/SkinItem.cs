@@ -90,8 +90,7 @@ public class SkinItem : MonoBehaviour
                         itemImage[i].sprite = GameManager.Instance.ShipStore.shipTypes[skinIndex].Texture2Sprite;
                     else
                     {
-                        Sprite x = itemImage[0].sprite;
-                        itemImage[i].sprite = x;
+                        itemImage[i].sprite = itemImage[0].sprite;
                     }
                 }
             }
@@ -145,7 +144,7 @@ public class SkinItem : MonoBehaviour
                 {
                     if (t.gameObject.name.Contains("Icon"))
                     {
-                        if (t.gameObject.transform.parent.transform.parent.name.Contains("Condition"))
+                        if (t.parent.parent.name.Contains("Condition"))
                         {
                             t.gameObject.SetActive(false);
                         }

@@ -79,7 +79,7 @@ public class SkinsScreen : UIScreen
     {
         // Exactly one of the two is visible: the start-bigger panel when multiplePlay is active,
         // otherwise the play button's parent.
-        playButton.gameObject.transform.parent.gameObject.SetActive(!playerFleet.multiplePlay.activeSelf);
+        playButton.transform.parent.gameObject.SetActive(!playerFleet.multiplePlay.activeSelf);
         startBiggerPanel.SetActive(playerFleet.multiplePlay.activeSelf);
     }
 

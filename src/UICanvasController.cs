@@ -93,7 +93,7 @@ public class UICanvasController : MonoBehaviour
 		if (OnCanvasChanged != null) OnCanvasChanged(currentCanvasType, previousCanvasType);
 
 		// Compared by name, so two different objects with the same name are both left active.
-		if (opened != null && screenObject.name != opened.gameObject.name)
+		if (opened != null && screenObject.name != opened.name)
 		{
 			opened.SetActive(false);
 		}

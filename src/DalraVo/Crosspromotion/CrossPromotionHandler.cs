@@ -221,8 +221,8 @@ namespace DalraVo.Crosspromotion
             byte[] dataBytes = Encoding.UTF8.GetBytes(dataString);
 
             UnityWebRequest request = new UnityWebRequest(url, "POST");
-            request.uploadHandler = (UploadHandler)new UploadHandlerRaw(dataBytes);
-            request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+            request.uploadHandler = new UploadHandlerRaw(dataBytes);
+            request.downloadHandler = new DownloadHandlerBuffer();
             request.SetRequestHeader("Content-Type", "application/json");
 
             request.timeout = timeOut;
@@ -386,8 +386,8 @@ namespace DalraVo.Crosspromotion
                     byte[] dataBytes = Encoding.UTF8.GetBytes(dataString);
 
                     UnityWebRequest request = new UnityWebRequest(ACTION_URL + API_KEY, "POST");
-                    request.uploadHandler = (UploadHandler)new UploadHandlerRaw(dataBytes);
-                    request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+                    request.uploadHandler = new UploadHandlerRaw(dataBytes);
+                    request.downloadHandler = new DownloadHandlerBuffer();
                     request.SetRequestHeader("Content-Type", "application/json");
 
                     request.timeout = timeOut;

@@ -82,42 +82,42 @@ public class FormationBuilder : MonoBehaviour {
 		if (i > 0) {
 			List<FormationPosition> formation = new List<FormationPosition> ();
 			
-			Vector2 o = Vector2.right * 1.1f;
-			Vector2 s = new Vector2 (-0.7f, -0.9f);
-			Vector2 a = new Vector2 (-0.7f, 0.9f);
-			Vector2 R = new Vector2 (0.7f, -0.9f);
-			Vector2 r = new Vector2 (0.7f, 0.9f);
+			Vector2 nextRing = Vector2.right * 1.1f;
+			Vector2 downLeft = new Vector2 (-0.7f, -0.9f);
+			Vector2 upLeft = new Vector2 (-0.7f, 0.9f);
+			Vector2 downRight = new Vector2 (0.7f, -0.9f);
+			Vector2 upRight = new Vector2 (0.7f, 0.9f);
 			
 			// Leader
 			formation.Add (new FormationPosition (Vector2.zero));
 			
 			//Formation creater
 			int cone = 0;
-			int p = 1;
+			int ring = 1;
 			while (formation.Count < i) {
 				// Count - cone - 1 is the previous ring's first slot (the leader on the first
 				// pass), so each ring starts 1.1 further right.
-				formation.Add (new FormationPosition (o + formation [formation.Count - cone - 1].localPosition));
+				formation.Add (new FormationPosition (nextRing + formation [formation.Count - cone - 1].localPosition));
 				
 				cone = 0;
-				for (int d = 0; d < 2 * p; d++) {
-					formation.Add (new FormationPosition (s + formation [formation.Count - 1].localPosition));
+				for (int j = 0; j < 2 * ring; j++) {
+					formation.Add (new FormationPosition (downLeft + formation [formation.Count - 1].localPosition));
 					cone++;
 				}
-				for (int f = 0; f < 2 * p; f++) {
-					formation.Add (new FormationPosition (a + formation [formation.Count - 1].localPosition));
+				for (int j = 0; j < 2 * ring; j++) {
+					formation.Add (new FormationPosition (upLeft + formation [formation.Count - 1].localPosition));
 					cone++;
 				}
-				for (int g = 0; g < 2 * p; g++) {
-					formation.Add (new FormationPosition (r + formation [formation.Count - 1].localPosition));
+				for (int j = 0; j < 2 * ring; j++) {
+					formation.Add (new FormationPosition (upRight + formation [formation.Count - 1].localPosition));
 					cone++;
 				}
 				// Stops one step short so the ring does not close back onto its own first slot.
-				for (int h = 0; h < 2 * p - 1; h++) {
-					formation.Add (new FormationPosition (R + formation [formation.Count - 1].localPosition));
+				for (int j = 0; j < 2 * ring - 1; j++) {
+					formation.Add (new FormationPosition (downRight + formation [formation.Count - 1].localPosition));
 					cone++;
 				}
-				p += 1;
+				ring += 1;
 			}
 			return formation;
 		} else

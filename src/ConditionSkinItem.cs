@@ -61,7 +61,7 @@ public class ConditionSkinItem : SkinItem
             switch (condition)
             {
                 case SkinCondition.TotalKill:
-                    conditionRemaining.text = string.Format("{0}/{1}", PlayerPrefs.GetInt("Total Kills"), limit);
+                    conditionRemaining.text = string.Format("{0}/{1}", PlayerPrefs.GetInt(GameManager.prefsTotalKills), limit);
                     break;
                 case SkinCondition.Kill:
                     conditionRemaining.text = string.Format("{0} Kills", limit);

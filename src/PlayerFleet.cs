@@ -132,7 +132,7 @@ public class PlayerFleet : Fleet
         // saved. Other skins use their own ship colour.
         if (SkinIndexx == 0)
         {
-            playerColor = GameManager.instance.colorList[PlayerPrefs.GetInt("Player Color")];
+            playerColor = GameManager.instance.colorList[PlayerPrefs.GetInt(GameManager.prefsColor)];
             coolDownBar.transform.GetChild(1).GetChild(0).GetComponent<Image>().color = playerColor;
         }
         else
@@ -553,7 +553,7 @@ public class PlayerFleet : Fleet
             tempCounter = Values.instance.StartBiggerShipCount;
             AddShipsFromCounter(SkinIndexx);
 
-            GameAnalytics.NewDesignEvent("AD_StartBigger");
+            GameAnalytics.NewDesignEvent(GameManager.gameAnalyticsAdBig);
         }
     }
 
@@ -568,7 +568,7 @@ public class PlayerFleet : Fleet
 
         SkinIndexx = RevivePopupScript.ReviveSkinIndex;
 
-        GameAnalytics.NewDesignEvent("AD_Start_Revive");
+        GameAnalytics.NewDesignEvent(GameManager.gameAnalyticsAdRevive);
 
         // Score, kills and destroyed ships are restored after this call, because RandomRespawn
         // resets score and shipsDestroyedInThisSession.

@@ -75,16 +75,16 @@ public class SkinCollection : MonoBehaviour
     #region Public Funcs
     public void CheckItems()
     {
-        CheckItem(SkinCondition.Score, PlayerPrefs.GetInt("Last Score"));
-        CheckItem(SkinCondition.Kill, PlayerPrefs.GetInt("Last Kills"));
+        CheckItem(SkinCondition.Score, PlayerPrefs.GetInt(GameManager.prefsLastScore));
+        CheckItem(SkinCondition.Kill, PlayerPrefs.GetInt(GameManager.prefsLastKills));
         // The float session time is truncated, so 59.9 seconds counts as 59.
-        CheckItem(SkinCondition.Survive, (int)PlayerPrefs.GetFloat("Last Session Time"));
-        CheckItem(SkinCondition.TotalKill, PlayerPrefs.GetInt("Total Kills"));
+        CheckItem(SkinCondition.Survive, (int)PlayerPrefs.GetFloat(GameManager.prefsLastSessionTime));
+        CheckItem(SkinCondition.TotalKill, PlayerPrefs.GetInt(GameManager.prefsTotalKills));
         // Both day conditions read the same counter, so a ComeBackTomorrow limit of 1 unlocks
         // after one new day.
         CheckItem(SkinCondition.ComeBackTomorrow, GameManager.ConsecutiveDailyPlay);
         CheckItem(SkinCondition.DailyPlay, GameManager.ConsecutiveDailyPlay);
-        CheckItem(SkinCondition.DestroyShip, PlayerPrefs.GetInt("Last Ships Destroyed"));
+        CheckItem(SkinCondition.DestroyShip, PlayerPrefs.GetInt(GameManager.prefsLastShipsDestroyed));
     }
 
     public void Check4RewardedSkin(SkinCondition condition, int value)

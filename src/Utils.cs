@@ -128,7 +128,7 @@ public class Utils : MonoBehaviour
         BeAFan.instance.BeAFanClicked(fromSkinPage);
         if (!fromSkinPage)
         {
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("UI_Button_MM_FacebookShare");
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent(GameManager.gameanalyticsMMFacebookShare);
         }
         
     }
@@ -141,7 +141,7 @@ public class Utils : MonoBehaviour
         BeAFan.instance.FollowOnTwitterClicked(fromSkinPage);
         if (!fromSkinPage)
         {
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("UI_Button_MM_TwitterShare");
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent(GameManager.gameanalyticsMMTwitterShare);
         }
     }
     public void OpenYoutubePage(bool fromSkinPage = false)
@@ -153,7 +153,7 @@ public class Utils : MonoBehaviour
         BeAFan.instance.FollowOnYoutubeClicked(fromSkinPage);
         if (!fromSkinPage)
         {
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("UI_Button_MM_YoutubeShare");
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent(GameManager.gameanalyticsMMYoutubeShare);
         }
     }
     public void OpenInstagramPage(bool fromSkinPage = false)
@@ -165,7 +165,7 @@ public class Utils : MonoBehaviour
         BeAFan.instance.FollowOnInstagramClicked(fromSkinPage);
         if (!fromSkinPage)
         {
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("UI_Button_MM_InstagramShare");
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent(GameManager.gameanalyticsMMInstagramShare);
         }
     }
 
@@ -270,7 +270,7 @@ public class Utils : MonoBehaviour
 
     public void ShareGame()
     {
-        GameAnalyticsSDK.GameAnalytics.NewDesignEvent("UI_Button_MM_Share");
+        GameAnalyticsSDK.GameAnalytics.NewDesignEvent(GameManager.gameanalyticsShare);
         UM_ShareUtility.ShareMedia("Check out this game that I have just found! #shootersio ", "http://game.example");
     }
     public void ShareGame(string text, string skinImage)

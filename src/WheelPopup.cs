@@ -67,11 +67,11 @@ public class WheelPopup : MonoBehaviour
         PlayerFleet.Instance.DelayRespawn(false, true, skinIndex);
         if(isFree)
         {
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("AD_Start_TrySkinFree");
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent(GameManager.gameAnalyticsAdTrySkinFree);
         }
         else
         {
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("AD_Start_TrySkinAds");
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent(GameManager.gameAnalyticsAdTrySkinAds);
         }
     }
 

@@ -156,9 +156,7 @@ public class PlayerFleet : Fleet
         base.IncreaseCounter();
 
         shipsToBeAddedText.text = HowManyShipsICanGet().ToString();
-        // string.Format has no placeholders here, so the label is simply "+" followed by the
-        // count.
-        shipsToBeAddedTextWebGL.text = string.Format("+" + HowManyShipsICanGet().ToString());
+        shipsToBeAddedTextWebGL.text = "+" + HowManyShipsICanGet();
     }
 
     public override void AddShipsFromCounter(int skinIndex)
@@ -169,7 +167,7 @@ public class PlayerFleet : Fleet
             base.AddShipsFromCounter(skinIndex);
 
             shipsToBeAddedText.text = HowManyShipsICanGet().ToString();
-            shipsToBeAddedTextWebGL.text = string.Format("+" + HowManyShipsICanGet().ToString());
+            shipsToBeAddedTextWebGL.text = "+" + HowManyShipsICanGet();
         }
     }
 
@@ -180,7 +178,7 @@ public class PlayerFleet : Fleet
         if (!AutoAddShips)
         {
             shipsToBeAddedText.text = HowManyShipsICanGet().ToString();
-            shipsToBeAddedTextWebGL.text = string.Format("+" + HowManyShipsICanGet().ToString());
+            shipsToBeAddedTextWebGL.text = "+" + HowManyShipsICanGet();
         }
     }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 17 to 20 and 22: settings, sharing, sessions, cross promotion and the small parts.</summary>
+/// <summary>Settings, sharing, sessions, cross promotion and the small parts.</summary>
 public class AppTests : GameTest
 {
     const string IconKey = "spacerace-icon-spacerace-icon-1";

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 12 to 15: the skins screen, condition, watch-ad and social skins.</summary>
+/// <summary>The skins screen, condition, watch-ad and social skins.</summary>
 public class SkinTests : GameTest
 {
     static SkinItem Item(int i) { return SkinCollection.Instance.skinItems[i]; }
